@@ -30,11 +30,11 @@ namespace Gartelix.Embedded
             get { return this.flg_requiresResponse; }
         }
 
-        public GartelixMessage(string id, string system, string name, string payload, uint timeout, uint retries, bool needsResponse, handler_ResponseReceived response)
+        public GartelixMessage(string id, string system, string name, string payload, uint timeout, uint retries = 0, bool thread_ExitCommand = false, handler_ResponseReceived function_completeHandler = null)
         {
             // A message that needs a response is built with packet code 0, and a plain action with
             // code 2.
-            if (needsResponse)
+            if (thread_ExitCommand)
             {
                 this.vp_packet = new GartelixPacket(id, system, name, 0, payload, null);
             }
@@ -45,8 +45,8 @@ namespace Gartelix.Embedded
 
             this.u32_timeout = timeout;
             this.u32_retries = retries;
-            this.flg_requiresResponse = needsResponse;
-            this.ResponseHandler = response;
+            this.flg_requiresResponse = thread_ExitCommand;
+            this.ResponseHandler = function_completeHandler;
             this.str_id = id + "::" + system + "::" + name;
         }
 

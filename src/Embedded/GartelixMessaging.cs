@@ -496,7 +496,7 @@ namespace Gartelix.Embedded
         private void messaging_EventConnection(object sender, ConnectionEventArgs connectionArgs)
         {
             /* Clear queue on disconnect */
-            if (connectionArgs.eventType != ConnectionEvent.CONNECTION_ESTABLISHED)
+            if (connectionArgs.eventType != ConnectionEventType.CONNECTION_ESTABLISHED)
                 lock (this.queue_mesg_transmit)
                     this.queue_mesg_transmit.Clear();
         }

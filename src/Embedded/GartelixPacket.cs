@@ -181,7 +181,7 @@ namespace Gartelix.Embedded
         /// <returns></returns>
         public bool RequiresResponse()
         {
-            if (this.u8_code == (byte)GartelixMessageCode.GET_SET_VARIABLE)
+            if (this.u8_code == (byte)GartelixMessageCode.MESSAGING_COMMAND)
             {   // Yup its a GET request and thus requires a response
                 return true;
             }
@@ -206,8 +206,7 @@ namespace Gartelix.Embedded
             // checked here is this packet's own, and the other packet's code is never examined.
             switch(this.u8_code)
             {
-                case (byte)GartelixMessageCode.GET_SET_VARIABLE:
-                case (byte)GartelixMessageCode.GET_ALL_VARIABLES:
+                case (byte)GartelixMessageCode.MESSAGING_COMMAND:
                     return true;
             }
 

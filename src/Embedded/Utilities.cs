@@ -279,3 +279,11 @@ namespace Gartelix.Embedded
 
     }   // internal static class utilities
 }   // namespace Gartelix.Embedded
+
+namespace UtilityToolKits
+{
+    internal static class defines
+    {
+        public const byte NUMBER_OF_BITS_IN_BYTE = 8;
+    }
+}
