@@ -8,74 +8,83 @@ using Xunit;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
+namespace System.Runtime.CompilerServices
+{
+    [AttributeUsage(AttributeTargets.Method)]
+    sealed class ModuleInitializerAttribute : Attribute { }
+}
+
 namespace GLOBE_DownloadTool.Tests
 {
     /// <summary>
-    /// Runs the main window as Program.Main does, on a UI thread of its own, and reads it
-    /// through that thread.
+    /// Runs the main window on one UI thread that lives as long as the tests, as the program's
+    /// own main thread does: Mono's Windows Forms posts every thread's BackgroundWorker reports
+    /// to the first UI thread there was, so that thread must stay and keep pumping.
     /// </summary>
     sealed class FormHost : IDisposable
     {
-        private readonly Thread thread_ui;
+        private static Control control_ui;
+
+        [System.Runtime.CompilerServices.ModuleInitializer]
+        internal static void StartUiThread()
+        {
+            ManualResetEventSlim ready = new ManualResetEventSlim();
+            Thread thread_ui = new Thread(() =>
+            {
+                SynchronizationContext.SetSynchronizationContext(new WindowsFormsSynchronizationContext());
+                control_ui = new Control();
+                control_ui.CreateControl();
+                ready.Set();
+                Application.Run();
+            });
+            thread_ui.IsBackground = true;
+            thread_ui.SetApartmentState(ApartmentState.STA);
+            thread_ui.Start();
+            ready.Wait();
+        }
+
         public form_MainWindow Form { get; private set; }
 
         public FormHost(params string[] arguments)
         {
             // The window keeps the first instance for its replies; each test starts afresh.
             typeof(form_MainWindow).GetField("form_mainInstance", BindingFlags.NonPublic | BindingFlags.Static).SetValue(null, null);
-
-            ManualResetEventSlim shown = new ManualResetEventSlim();
-            Exception failure = null;
-            this.thread_ui = new Thread(() =>
-            {
-                try
-                {
-                    this.Form = new form_MainWindow(arguments);
-                    this.Form.Shown += (s, e) => shown.Set();
-                    Application.Run(this.Form);
-                }
-                catch (Exception ex)
-                {
-                    failure = ex;
-                    shown.Set();
-                }
-            });
-            this.thread_ui.SetApartmentState(ApartmentState.STA);
-            this.thread_ui.Start();
-            Assert.True(shown.Wait(TimeSpan.FromSeconds(30)), "the window did not open");
-            Assert.Null(failure);
+            this.Form = Ui(() => { form_MainWindow form = new form_MainWindow(arguments); form.Show(); return form; });
         }
 
-        public T Ui<T>(Func<T> read)
+        public static T Ui<T>(Func<T> read)
         {
-            return (T)this.Form.Invoke(read);
+            return (T)control_ui.Invoke(read);
         }
 
         public Control Find(string name)
         {
-            return this.Ui(() => { Control[] found = this.Form.Controls.Find(name, true); return found.Length > 0 ? found[0] : null; });
+            return Ui(() => { Control[] found = this.Form.Controls.Find(name, true); return found.Length > 0 ? found[0] : null; });
         }
 
         public string Status(string name)
         {
-            return this.Ui(() => ((GartelixStatusText)this.Form.Controls.Find(name, true)[0]).Content);
+            return ((GartelixStatusText)this.Find(name)).Content;
         }
 
         public void WaitFor(Func<bool> condition, string what, int seconds = 20)
         {
             DateTime deadline = DateTime.Now.AddSeconds(seconds);
-            while (!this.Ui(condition))
+            while (!Ui(condition))
             {
-                Assert.True(DateTime.Now < deadline, "timed out waiting for " + what);
+                Assert.True(DateTime.Now < deadline, "timed out waiting for " + what + "; the log:\n" + string.Join("\n", Gartelix.Logging.Log.GetConcatenatedLog()));
                 Thread.Sleep(100);
             }
         }
 
+        /// <summary>
+        /// Closes the window. In the program that ends the process; here the window's scan timer
+        /// would go on ticking on the shared thread, so it is stopped too.
+        /// </summary>
         public void Dispose()
         {
-            if (!this.Form.IsDisposed)
-                this.Form.Invoke((Action)this.Form.Close);
-            this.thread_ui.Join(TimeSpan.FromSeconds(30));
+            System.Windows.Forms.Timer timer_scan = (System.Windows.Forms.Timer)typeof(form_MainWindow).GetField("timer_deviceScanTimer", BindingFlags.NonPublic | BindingFlags.Instance).GetValue(this.Form);
+            Ui(() => { timer_scan.Stop(); this.Form.Close(); return true; });
         }
     }
 }

@@ -1,0 +1,112 @@
+using System;
+using System.Collections.Concurrent;
+using System.Collections.Generic;
+using System.Threading;
+using Gartelix.Embedded;
+using Xunit;
+
+namespace GLOBE_DownloadTool.Tests
+{
+    public class MessagingTests
+    {
+        /// <summary>
+        /// A link whose far end is the test: it keeps what is sent and delivers what the test says.
+        /// </summary>
+        class TestLink : GartelixEmbeddedCommsInterface
+        {
+            public readonly BlockingCollection<string> Sent = new BlockingCollection<string>();
+            public event handler_StringPacketReceived EventStringPacketReceived;
+            public event handler_ConnectionEvent EventConnection { add { } remove { } }
+
+            public string GetID() { return "test"; }
+            public bool Transmit(string str_data) { this.Sent.Add(str_data); return true; }
+            public bool IsOpen() { return true; }
+            public bool TryReopen() { return true; }
+            public void Receive(string packet) { this.EventStringPacketReceived(this, new StringPacketReceivedArgs(packet)); }
+
+            public string NextSent()
+            {
+                string packet;
+                Assert.True(this.Sent.TryTake(out packet, 5000), "nothing was sent");
+                return packet;
+            }
+        }
+
+        static GartelixMessaging StartMessaging(TestLink link)
+        {
+            GartelixMessaging messaging = new GartelixMessaging();
+            messaging.Start(link);
+            return messaging;
+        }
+
+        [Fact]
+        public void PacketWireFormCarriesTheSerialTag()
+        {
+            GartelixPacket packet = GartelixPacket.Parse("[!]SN9[!][DIAG][SYSTEM][GETFW][10]1.0.0\r");
+            Assert.Equal(new[] { "DIAG", "SYSTEM", "GETFW", "10", "1.0.0", "SN9" },
+                         new[] { packet.ID, packet.SYSTEM, packet.NAME, packet.CODE, packet.PAYLOAD, packet.Serial });
+            Assert.Equal(GartelixMessageCode.MESSAGING_SUCCESS_RESPONSE, packet.Response());
+            Assert.Equal("[DIAG][SYSTEM][GETFW][10]1.0.0\r", packet.ToString());
+            Assert.Null(GartelixPacket.Parse("[DIAG][SYSTEM]\r"));
+        }
+
+        [Fact]
+        public void FailureRepliesPastTheRetriesEndTheMessageAsFailed()
+        {
+            TestLink link = new TestLink();
+            GartelixMessaging messaging = StartMessaging(link);
+            BlockingCollection<bool> results = new BlockingCollection<bool>();
+            messaging.EnqueueMessage(new GartelixMessage("DIAG", "FIRMWARE", "WRITE", "x", 200, 1, true, (m, success, p) => results.Add(success)));
+
+            Assert.Equal("[DIAG][FIRMWARE][WRITE][00]x\r", link.NextSent());
+            link.Receive("[DIAG][FIRMWARE][WRITE][46]\r");
+            Assert.Equal("[DIAG][FIRMWARE][WRITE][00]x\r", link.NextSent());
+            Assert.Empty(results);
+            link.Receive("[DIAG][FIRMWARE][WRITE][46]\r");
+
+            bool result;
+            Assert.True(results.TryTake(out result, 5000));
+            Assert.False(result);
+        }
+
+        [Fact]
+        public void BusyKeepsTheMessageWaitingUntilItSucceeds()
+        {
+            TestLink link = new TestLink();
+            GartelixMessaging messaging = StartMessaging(link);
+            BlockingCollection<string> results = new BlockingCollection<string>();
+            messaging.EnqueueMessage(new GartelixMessage("DIAG", "SYSTEM", "GETID", null, 200, thread_ExitCommand: true,
+                function_completeHandler: (m, success, payload) => results.Add(success + " " + payload)));
+
+            link.NextSent();
+            link.Receive("[DIAG][SYSTEM][GETID][11]\r");
+            link.Receive("[DIAG][SYSTEM][GETID][11]\r");
+            Assert.Equal("[DIAG][SYSTEM][GETID][00]\r", link.NextSent());
+            Assert.Empty(results);
+            link.Receive("[DIAG][SYSTEM][GETID][10]GLOBE\r");
+
+            string result;
+            Assert.True(results.TryTake(out result, 5000));
+            Assert.Equal("True GLOBE", result);
+        }
+
+        [Fact]
+        public void UnaskedPacketsReachTheirHandlerAndItsAnswerGoesBack()
+        {
+            TestLink link = new TestLink();
+            GartelixMessaging messaging = StartMessaging(link);
+            List<string> received = new List<string>();
+            Assert.True(messaging.RegisterHandler("DIAG", "SYSTEM", "PING", payload => { received.Add("PING " + payload); return "[DIAG][SYSTEM][PING][10]pong\r"; }));
+            Assert.False(messaging.RegisterHandler("DIAG", "SYSTEM", "PING", payload => null));
+            Assert.True(messaging.RegisterHandler("EVENT", "*", "*", payload => { received.Add("EVENT " + payload); return null; }));
+
+            link.Receive("[DIAG][SYSTEM][PING][00]hi\r");
+            Assert.Equal("[DIAG][SYSTEM][PING][10]pong\r", link.NextSent());
+            link.Receive("[EVENT][BUTTON][PRESSED][02]1\r");
+            SpinWait.SpinUntil(() => received.Count == 2, 5000);
+
+            Assert.Equal(new[] { "PING hi", "EVENT 1" }, received.ToArray());
+            Assert.Empty(link.Sent);
+        }
+    }
+}
