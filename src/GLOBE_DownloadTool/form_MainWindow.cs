@@ -546,7 +546,7 @@ namespace GLOBE_DownloadTool
 
 				//Figure out which line it failed on 
 
-				int i32_startIndex			= source.vp_packet.PAYLOAD.IndexOf("><", 5) - 5;
+				int i32_startIndex			= source.vp_packet.PAYLOAD.IndexOf("</>", 5) - 5;
 				string str_block			= source.vp_packet.PAYLOAD.Substring(5, i32_startIndex);
 
 				if(this.rtb_firmwareLog.InvokeRequired)
@@ -623,7 +623,7 @@ namespace GLOBE_DownloadTool
 				}
 				else
 				{
-					this.rtb_firmwareLog.AppendText("SENDING [" + vmesg_temp.ToString() + "]\r\n", Color.Black);
+					this.rtb_firmwareLog.AppendText("SENDING [" + vmesg_temp.vp_packet.ToString() + "]\r\n", Color.Black);
 					this.pbc_firmwareProgress.Increment(1);
 				}
 

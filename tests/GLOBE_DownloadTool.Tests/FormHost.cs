@@ -1,4 +1,5 @@
 using System;
+using System.Linq;
 using System.Reflection;
 using System.Threading;
 using System.Windows.Forms;
@@ -72,9 +73,38 @@ namespace GLOBE_DownloadTool.Tests
             DateTime deadline = DateTime.Now.AddSeconds(seconds);
             while (!Ui(condition))
             {
-                Assert.True(DateTime.Now < deadline, "timed out waiting for " + what + "; the log:\n" + string.Join("\n", Gartelix.Logging.Log.GetConcatenatedLog()));
+                if (DateTime.Now > deadline)
+                    Assert.Fail("timed out waiting for " + what + "; open: " + Ui(() => string.Join(" / ", Application.OpenForms.Cast<Form>().Select(f => f.Text))) + " status: " + Ui(() => this.Form.Controls.Find("lbl_firmwareStatus", true)[0].Text) + "; the log:\n" + string.Join("\n", Gartelix.Logging.Log.GetConcatenatedLog()));
                 Thread.Sleep(100);
             }
+        }
+
+        /// <summary>
+        /// Clicks the button as the user does; what it opens is answered with Answer.
+        /// </summary>
+        public void Click(string button)
+        {
+            Ui(() => { this.Form.BeginInvoke((Action)((Button)this.Form.Controls.Find(button, true)[0]).PerformClick); return true; });
+        }
+
+        /// <summary>
+        /// Waits for the box or file dialog with this caption, types the file name if one is
+        /// given, presses the button and returns the box's message once the box has gone.
+        /// </summary>
+        public string Answer(string caption, string button, string fileName = null)
+        {
+            Form box = null;
+            this.WaitFor(() => (box = Application.OpenForms.Cast<Form>().FirstOrDefault(form => form.Text == caption)) != null, "the " + caption + " box");
+            string str_message = Ui(() =>
+            {
+                if (fileName != null)
+                    box.Controls.OfType<ComboBox>().First(combo => combo.DropDownStyle == ComboBoxStyle.DropDown).Text = fileName;
+                box.BeginInvoke((Action)box.Controls.OfType<Button>().First(b => b.Text == button).PerformClick);
+                return (string)box.GetType().GetField("msgbox_text", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(box);
+            });
+            // The window takes clicks again only once the box has gone.
+            this.WaitFor(() => !Application.OpenForms.Cast<Form>().Contains(box), "the " + caption + " box to close");
+            return str_message;
         }
 
         /// <summary>
