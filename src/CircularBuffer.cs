@@ -1,5 +1,6 @@
 using Gartelix.Errors;
 using Gartelix;
+using System.Collections.Generic;
 using System.Windows.Forms;
 
 using System.Threading;  //necessary for thread ID's
@@ -54,19 +55,18 @@ namespace Gartelix
                     this.s32_index = 0;
                 }
 
-                /* write the new item s32_index'th position and increment the write pointer */
-                this.ta_items[this.s32_index] = t_item;
-                // After a write into the oldest slot, the oldest index moves forward one, so a
-                // full buffer drops its oldest item first.
-                this.s32_index++;
-
-                /* this will always assign the oldest index one ahead of the most recent data (post insertion queue management) */
-                /* if we are at the oldest data item, we left it, so increment the oldest pointer by one */
-                if(this.s32_index == this.s32_indexOldest)
+                /* if we are at the oldest data item and it is still held, we overwrite it, so increment the oldest pointer by one */
+                // A write into the oldest slot while it holds data (a full buffer) moves the
+                // oldest index forward one, so a full buffer drops its oldest item first.
+                if(this.s32_index == this.s32_indexOldest && !EqualityComparer<T>.Default.Equals(this.ta_items[this.s32_index], default(T)))
                 {
                     /* we are at the oldest index, so pop the item by doing the queue management here */
-                    this.s32_indexOldest = ++this.s32_indexOldest;
+                    this.s32_indexOldest++;
                 }
+
+                /* write the new item s32_index'th position and increment the write pointer */
+                this.ta_items[this.s32_index] = t_item;
+                this.s32_index++;
 
                 /* are we leaving the last item to the end of the circular buffer? */
                 if(this.s32_indexOldest >= this.s32_length)
@@ -86,13 +86,17 @@ namespace Gartelix
             /* lock this region to ensure no integrity violations occur */
             lock(this.ta_items)
             {
-                // Reading an empty slot returns default(T) but still moves the oldest index
-                // forward by one.
+                // Reading an empty slot returns default(T) and leaves the oldest index where the
+                // next write goes.
                 T ret = this.ta_items[this.s32_indexOldest];
+                if (EqualityComparer<T>.Default.Equals(ret, default(T)))
+                {
+                    return ret;
+                }
+
                 // Clearing the slot is what lets readers detect the end of the data.
                 this.ta_items[this.s32_indexOldest] = default(T);
 
-                // Advances whether or not the slot held data.
                 ++this.s32_indexOldest;
                 if (this.s32_indexOldest >= this.s32_length)
                 {

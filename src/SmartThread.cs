@@ -124,9 +124,11 @@ namespace Gartelix
 
                     /* reset the thread function */
                     this.delegate_function = delegate_threadFunction;
+                    this.obj_toUse = obj_passedIn;
                     // A new Thread is built on every Start because a Thread object cannot be
                     // started twice.
                     this.thread_activeThread = new Thread(this.thread_Execution);
+                    this.thread_activeThread.Priority = e_priority;
                     
                 }
                 else
@@ -225,8 +227,7 @@ namespace Gartelix
                     if (!this.flg_paused)
                     {
 
-                        // obj_toUse is never assigned from Start's argument, so the function
-                        // receives null here.
+                        // The function receives the object Start was given.
                         if (this.delegate_function(obj_toUse))
                         {
                             // Ends the loop after this pass and leaves the terminate flag set, so

@@ -223,9 +223,6 @@ namespace Gartelix {
             UInt32 actualStop = u32_stop;
 
             if (ba_buffer != null) {
-                // The capacity is taken from the raw arguments before they are clamped.
-                StringBuilder returnString = new StringBuilder((int)(u32_stop - u32_start) * 2);
-
                 // A start past the end falls back to 0 rather than giving an empty result; a stop
                 // of 0 or past the end means up to the last byte.
                 if (u32_start >= ba_buffer.Length) {
@@ -235,6 +232,9 @@ namespace Gartelix {
                 if ((u32_stop == 0) || (u32_stop > ba_buffer.Length)) {
                     actualStop = (UInt32)ba_buffer.Length;
                 }
+
+                // The capacity is taken from the clamped range.
+                StringBuilder returnString = new StringBuilder((int)(actualStop - actualStart) * 2);
 
                 for (UInt32 u32_index = actualStart; u32_index < actualStop; u32_index++) {
                     returnString.Append(ba_buffer[u32_index].ToString("X2"));

@@ -41,9 +41,8 @@ namespace Gartelix.Embedded
 
             // Flush out the contents of the internals
             lst_b_flashContents.Clear();   
-            // The highest address is not reset, so after a reparse it keeps the larger value from
-            // the earlier file.
             this.u32_lowestAddress = UInt32.MaxValue;            
+            this.u32_highestAddress = 0;
 
             // Call our inline parse file
             return InternalParseStrings(File.ReadAllLines(str_filename), 255);      
@@ -296,11 +295,11 @@ namespace Gartelix.Embedded
             while (u32_counter < this.lst_b_flashContents.Count)
             {
                 // An extended linear address record is emitted each time the upper 16 bits change.
-                // Its payload here is the low byte first.
+                // Its payload is the high byte first, as the parser reads it.
                 if( u32_upperAddressPointer !=  (UInt16)(u32_counter >> 16))
                 {
                     u32_upperAddressPointer = (UInt16)(u32_counter >> 16);
-                    retVal.Add(new FirmwareIntelHexEntry(0x04, 0x0000, new byte[2] { (byte)u32_upperAddressPointer, (byte)(u32_upperAddressPointer >> 8) }));
+                    retVal.Add(new FirmwareIntelHexEntry(0x04, 0x0000, new byte[2] { (byte)(u32_upperAddressPointer >> 8), (byte)u32_upperAddressPointer }));
                 }
 
                 // Clamp our length to the data that remains
@@ -518,14 +517,10 @@ namespace Gartelix.Embedded
                             u32_fillseg++;
                         }
 
-                        // The address is incremented before each byte is stored. Each data byte
-                        // therefore lands one index above its record address, and the first byte's
-                        // slot is left at the fill value.
+                        // Each data byte lands on its own address: merged over bytes already
+                        // loaded, appended after them.
                         for (byte i = 0; i < u32_dataLength; i++)
                         {                            
-                            // We need to start copying into our byt array range
-                            u32_address++;
-
                             if ( u32_address < this.lst_b_flashContents.Count)
                             {   // We are merging so we need to update the values
                                 lst_b_flashContents[(int)u32_address] = ba_tmp[4 + i];
@@ -534,6 +529,9 @@ namespace Gartelix.Embedded
                             {   // We are appending
                                 lst_b_flashContents.Add(ba_tmp[4 + i]);
                             }
+
+                            // We need to start copying into our byt array range
+                            u32_address++;
                         }
 
                         // The next fill starts where this record ended, so records that follow one

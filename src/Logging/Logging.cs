@@ -18,8 +18,7 @@ namespace Gartelix.Logging
         /// </summary>
         private static RichTextBox rtb_log = null;
         /// <summary>
-        /// A StreamWriter that is never flushed or closed here, so text can stay in its buffer
-        /// until it is flushed or disposed.
+        /// Flushed on every write, so the file holds each entry as it is recorded.
         /// </summary>
         private static StreamWriter sw_streamOutput = null;
         /// <summary>
@@ -85,7 +84,7 @@ namespace Gartelix.Logging
             {
                 // Opens in append mode, so earlier runs' logs are kept; the previous writer, if
                 // any, is replaced without being closed.
-                sw_streamOutput = new StreamWriter(str_file, true);
+                sw_streamOutput = new StreamWriter(str_file, true) { AutoFlush = true };
             }
             catch(Exception er)
             {
@@ -281,7 +280,7 @@ namespace Gartelix.Logging
             try
             {
                 // Opens in overwrite mode, unlike Log, so each call truncates the file.
-                LocalLog.sw_streamOutput = new StreamWriter(str_file, false);
+                LocalLog.sw_streamOutput = new StreamWriter(str_file, false) { AutoFlush = true };
             }
             catch (Exception er)
             {

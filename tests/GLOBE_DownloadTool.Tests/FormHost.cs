@@ -58,6 +58,14 @@ namespace GLOBE_DownloadTool.Tests
             return (T)control_ui.Invoke(read);
         }
 
+        /// <summary>
+        /// Runs the action on the UI thread without waiting, for what opens a modal window.
+        /// </summary>
+        public static void Later(Action action)
+        {
+            control_ui.BeginInvoke(action);
+        }
+
         public Control Find(string name)
         {
             return Ui(() => { Control[] found = this.Form.Controls.Find(name, true); return found.Length > 0 ? found[0] : null; });
@@ -84,7 +92,7 @@ namespace GLOBE_DownloadTool.Tests
         /// </summary>
         public void Click(string button)
         {
-            Ui(() => { this.Form.BeginInvoke((Action)((Button)this.Form.Controls.Find(button, true)[0]).PerformClick); return true; });
+            Later(((Button)this.Find(button)).PerformClick);
         }
 
         /// <summary>

@@ -34,9 +34,8 @@ namespace GLOBE_DownloadTool.Tests
 
         static GartelixMessaging StartMessaging(TestLink link)
         {
-            GartelixMessaging messaging = new GartelixMessaging();
-            messaging.Start(link);
-            return messaging;
+            // Made and started on the UI thread, as the window does.
+            return FormHost.Ui(() => { GartelixMessaging messaging = new GartelixMessaging(); messaging.Start(link); return messaging; });
         }
 
         [Fact]

@@ -15,13 +15,12 @@ namespace GLOBE_DownloadTool.Tests
             GartelixSerialInterface link = new GartelixSerialInterface();
             List<ConnectionEventType> events = new List<ConnectionEventType>();
             link.EventConnection += (s, e) => { lock (events) events.Add(e.eventType); };
-            GartelixMessaging messaging = new GartelixMessaging();
-            messaging.Start(link);
+            GartelixMessaging messaging = FormHost.Ui(() => { GartelixMessaging m = new GartelixMessaging(); m.Start(link); return m; });
 
             using (new BoardProcess("--fw 4.5.6"))
             {
                 Assert.Contains("COM7", link.GetAvailablePorts());
-                Assert.True(link.Open("COM7", 115200));
+                Assert.True(FormHost.Ui(() => link.Open("COM7", 115200)));
                 Assert.True(link.IsOpen());
 
                 string str_version = null;
@@ -35,11 +34,11 @@ namespace GLOBE_DownloadTool.Tests
             SpinWait.SpinUntil(() => !link.IsOpen() && events.Contains(ConnectionEventType.CONNECTION_FINISHED), 10000);
             Assert.False(link.IsOpen());
             Assert.Equal(new[] { ConnectionEventType.CONNECTION_ESTABLISHED, ConnectionEventType.CONNECTION_FINISHED }, events.ToArray());
-            Assert.False(link.TryReopen());
+            Assert.False(FormHost.Ui(() => link.TryReopen()));
 
             using (new BoardProcess())
             {
-                Assert.True(link.TryReopen());
+                Assert.True(FormHost.Ui(() => link.TryReopen()));
                 link.Close("test over");
             }
         }
