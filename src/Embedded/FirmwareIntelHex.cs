@@ -530,7 +530,7 @@ namespace Gartelix.Embedded
                                 lst_b_flashContents.Add(ba_tmp[4 + i]);
                             }
 
-                            // We need to start copying into our byt array range
+                            // The next byte goes to the next address
                             u32_address++;
                         }
 

@@ -5,10 +5,10 @@ namespace GLOBE_DownloadTool.Tests
     public class DeviceTests
     {
         [Fact]
-        public void PluggedBoardIsValidatedAndUnpluggingClearsIt()
+        public void PluggedBoardIsValidatedLoggedAndUnpluggingClearsIt()
         {
             BoardProcess.UseNewDeviceFolder();
-            using (FormHost host = new FormHost())
+            using (FormHost host = new FormHost("-debug"))
             {
                 using (new BoardProcess("--fw 1.2.3 --variant GLOBE --serial SN777"))
                 {
@@ -23,6 +23,10 @@ namespace GLOBE_DownloadTool.Tests
                 Assert.Equal("Scanning", host.Status("vst_deviceScanning"));
                 Assert.Equal("-", host.Status("vst_deviceFirmware"));
                 Assert.Equal("-", host.Status("vst_deviceSerial"));
+
+                string str_log = host.Text("rtb_debugLog");
+                foreach (string str_event in new[] { "Device Detected", "Opened Port [COM7", "TX -> [DIAG][SYSTEM][GETFW][00]", "RX -> [DIAG][SYSTEM][GETSERIAL][10]SN777", "Download aborted", "Device Removed" })
+                    Assert.Contains(str_event, str_log);
             }
         }
 

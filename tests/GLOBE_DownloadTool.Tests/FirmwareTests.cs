@@ -28,7 +28,7 @@ namespace GLOBE_DownloadTool.Tests
         {
             host.Click("btn_loadFirmware");
             host.Answer("Load Firmware File", "Open", file);
-            host.WaitFor(() => host.Find("gc_firmwareControls").Text == "Firmware Controls : " + file, "the file to load");
+            host.WaitFor(() => host.Text("gc_firmwareControls") == "Firmware Controls : " + file, "the file to load");
         }
 
         static void WaitForDevice(FormHost host)
@@ -51,7 +51,7 @@ namespace GLOBE_DownloadTool.Tests
                 Assert.Equal("GLOBE", host.Status("vst_firmwareFileDevice"));
 
                 Load(host, WriteFile("orbit.fw", "<DEVICE>ORBIT</><FW>2.0.0</>", Blocks[0]));
-                host.WaitFor(() => host.Find("lbl_firmwareStatus").Text == "Status : Firmware for wrong device", "the wrong device status");
+                host.WaitFor(() => host.Text("lbl_firmwareStatus") == "Status : Firmware for wrong device", "the wrong device status");
                 Assert.Equal("No Update Possible", host.Status("vst_firmwareUpdateAllowed"));
                 host.Click("btn_sendFirmware");
                 Assert.Contains("isnt for this module type", host.Answer("Warning", "OK"));
@@ -78,7 +78,7 @@ namespace GLOBE_DownloadTool.Tests
                 WaitForDevice(host);
                 Load(host, str_file);
                 host.Click("btn_sendFirmware");
-                host.WaitFor(() => host.Find("lbl_firmwareStatus").Text == "Status : Firmware Update Complete", "the complete status");
+                host.WaitFor(() => host.Text("lbl_firmwareStatus") == "Status : Firmware Update Complete", "the complete status");
                 host.WaitFor(() => host.Status("vst_deviceFirmware") == "2.0.0", "the new version");
 
                 string[] expected = new[] { "FIRMWARE START " + Header + " -> 10" }
@@ -87,8 +87,8 @@ namespace GLOBE_DownloadTool.Tests
                 Assert.Equal(expected, FirmwareLines(board));
 
                 ProgressBarControl bar = (ProgressBarControl)host.Find("pbc_firmwareProgress");
-                Assert.Equal(bar.Properties.Maximum, FormHost.Ui(() => bar.Value));
-                string str_log = host.Find("rtb_firmwareLog").Text;
+                Assert.True(FormHost.Ui(() => bar.Value == bar.Properties.Maximum));
+                string str_log = host.Text("rtb_firmwareLog");
                 Assert.Contains("SENDING [[DIAG][FIRMWARE][WRITE][00]" + Blocks[2], str_log);
                 Assert.Contains("FIRMWARE COMPLETE", str_log);
 
@@ -110,7 +110,7 @@ namespace GLOBE_DownloadTool.Tests
                 WaitForDevice(host);
                 Load(host, str_file);
                 host.Click("btn_sendFirmware");
-                host.WaitFor(() => host.Find("lbl_firmwareStatus").Text == "Failed on Block [0002]", "the failed block", 30);
+                host.WaitFor(() => host.Text("lbl_firmwareStatus") == "Failed on Block [0002]", "the failed block", 30);
 
                 Assert.True(FormHost.Ui(() => host.Find("btn_sendFirmware").Enabled));
                 Assert.DoesNotContain(FirmwareLines(board), line => line.StartsWith("FIRMWARE COMPLETE"));

@@ -71,6 +71,11 @@ namespace GLOBE_DownloadTool.Tests
             return Ui(() => { Control[] found = this.Form.Controls.Find(name, true); return found.Length > 0 ? found[0] : null; });
         }
 
+        public string Text(string name)
+        {
+            return Ui(() => this.Find(name).Text);
+        }
+
         public string Status(string name)
         {
             return ((GartelixStatusText)this.Find(name)).Content;

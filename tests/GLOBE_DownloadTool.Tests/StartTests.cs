@@ -15,7 +15,7 @@ namespace GLOBE_DownloadTool.Tests
             using (FormHost host = new FormHost())
             {
                 Assert.Equal("Scanning", host.Status("vst_deviceScanning"));
-                Assert.Equal("Status : IDLE", host.Find("lbl_firmwareStatus").Text);
+                Assert.Equal("Status : IDLE", host.Text("lbl_firmwareStatus"));
                 Assert.Null(host.Find("rtb_debugLog"));
             }
 
