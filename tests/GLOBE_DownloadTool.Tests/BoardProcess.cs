@@ -13,8 +13,15 @@ namespace GLOBE_DownloadTool.Tests
     /// </summary>
     sealed class BoardProcess : IDisposable
     {
+        private static int s32_lastPort = 10;
         private readonly Process process_board;
         public readonly List<string> Lines = new List<string>();
+
+        /// <summary>
+        /// Each board gets a port name of its own unless told one: a window left from an earlier
+        /// test may still try to reopen its old port.
+        /// </summary>
+        public string Port { get; }
 
         /// <summary>
         /// A fresh device folder, named for the program, its stand-ins and the board alike.
@@ -27,15 +34,16 @@ namespace GLOBE_DownloadTool.Tests
             return str_folder;
         }
 
-        public BoardProcess(string arguments = "")
+        public BoardProcess(string arguments = "", string port = null)
         {
+            this.Port = port ?? "COM" + Interlocked.Increment(ref s32_lastPort);
             string str_dir = AppDomain.CurrentDomain.BaseDirectory;
             while (!File.Exists(Path.Combine(str_dir, "stubs", "board", "board.py")))
                 str_dir = Path.GetDirectoryName(str_dir);
 
             this.process_board = new Process
             {
-                StartInfo = new ProcessStartInfo("python3", "-u \"" + Path.Combine(str_dir, "stubs", "board", "board.py") + "\" " + arguments)
+                StartInfo = new ProcessStartInfo("python3", "-u \"" + Path.Combine(str_dir, "stubs", "board", "board.py") + "\" --port " + this.Port + " " + arguments)
                 {
                     UseShellExecute = false,
                     RedirectStandardOutput = true,

@@ -25,7 +25,7 @@ namespace GLOBE_DownloadTool.Tests
                 Assert.Equal("-", host.Status("vst_deviceSerial"));
 
                 string str_log = host.Text("rtb_debugLog");
-                foreach (string str_event in new[] { "Device Detected", "Opened Port [COM7", "TX -> [DIAG][SYSTEM][GETFW][00]", "RX -> [DIAG][SYSTEM][GETSERIAL][10]SN777", "Download aborted", "Device Removed" })
+                foreach (string str_event in new[] { "Device Detected", "Opened Port [COM", "TX -> [DIAG][SYSTEM][GETFW][00]", "RX -> [DIAG][SYSTEM][GETSERIAL][10]SN777", "Download aborted", "Device Removed" })
                     Assert.Contains(str_event, str_log);
             }
         }

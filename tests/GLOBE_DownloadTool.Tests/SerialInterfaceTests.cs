@@ -17,10 +17,11 @@ namespace GLOBE_DownloadTool.Tests
             link.EventConnection += (s, e) => { lock (events) events.Add(e.eventType); };
             GartelixMessaging messaging = FormHost.Ui(() => { GartelixMessaging m = new GartelixMessaging(); m.Start(link); return m; });
 
-            using (new BoardProcess("--fw 4.5.6"))
+            BoardProcess board = new BoardProcess("--fw 4.5.6");
+            using (board)
             {
-                Assert.Contains("COM7", link.GetAvailablePorts());
-                Assert.True(FormHost.Ui(() => link.Open("COM7", 115200)));
+                Assert.Contains(board.Port, link.GetAvailablePorts());
+                Assert.True(FormHost.Ui(() => link.Open(board.Port, 115200)));
                 Assert.True(link.IsOpen());
 
                 string str_version = null;
@@ -36,7 +37,7 @@ namespace GLOBE_DownloadTool.Tests
             Assert.Equal(new[] { ConnectionEventType.CONNECTION_ESTABLISHED, ConnectionEventType.CONNECTION_FINISHED }, events.ToArray());
             Assert.False(FormHost.Ui(() => link.TryReopen()));
 
-            using (new BoardProcess())
+            using (new BoardProcess("", board.Port))
             {
                 Assert.True(FormHost.Ui(() => link.TryReopen()));
                 link.Close("test over");

@@ -9,6 +9,7 @@ namespace GLOBE_DownloadTool.Tests
         [Fact]
         public void WindowOpensWithDebugPageOnlyOnRequestAndKeepsItsSettings()
         {
+            BoardProcess.UseNewDeviceFolder();
             string str_config = Path.Combine(Application.StartupPath, "IxnoVik.cfg");
             File.WriteAllText(str_config, "BAUDRATE==57600\r\n");
 
