@@ -59,6 +59,14 @@ namespace GLOBE_DownloadTool.Tests
         }
 
         /// <summary>
+        /// A control made on the UI thread with its window, as the program's own controls are.
+        /// </summary>
+        public static T NewControl<T>(Func<T> make) where T : Control
+        {
+            return Ui(() => { T control = make(); control.CreateControl(); return control; });
+        }
+
+        /// <summary>
         /// Runs the action on the UI thread without waiting, for what opens a modal window.
         /// </summary>
         public static void Later(Action action)

@@ -10,14 +10,6 @@ namespace GLOBE_DownloadTool.Tests
 {
     public class LoggingTests
     {
-        /// <summary>
-        /// A log box as the window has it: made on the UI thread, written from other threads.
-        /// </summary>
-        static RichTextBox NewBox()
-        {
-            return FormHost.Ui(() => { RichTextBox box = new RichTextBox(); box.CreateControl(); return box; });
-        }
-
         static string TextOf(RichTextBox box)
         {
             return FormHost.Ui(() => box.Text);
@@ -32,7 +24,7 @@ namespace GLOBE_DownloadTool.Tests
         [Fact]
         public void LogRecordsToTheBoxTheFileAndTheBufferOldestFirst()
         {
-            RichTextBox box = NewBox();
+            RichTextBox box = FormHost.NewControl(() => new RichTextBox());
             string str_file = Path.GetTempFileName();
             Log.SetLogTextbox(box);
             Log.SetLogFile(str_file);
@@ -67,7 +59,7 @@ namespace GLOBE_DownloadTool.Tests
         [Fact]
         public void LocalLogWritesPlainLinesToItsOwnTargets()
         {
-            RichTextBox box = NewBox();
+            RichTextBox box = FormHost.NewControl(() => new RichTextBox());
             string str_file = Path.GetTempFileName();
             LocalLog log = new LocalLog(box, str_file);
             log.GetConcatenatedLog();

@@ -32,7 +32,7 @@ namespace GLOBE_DownloadTool.Tests
             }
         }
 
-        static GartelixMessaging StartMessaging(TestLink link)
+        internal static GartelixMessaging StartMessaging(GartelixEmbeddedCommsInterface link)
         {
             // Made and started on the UI thread, as the window does.
             return FormHost.Ui(() => { GartelixMessaging messaging = new GartelixMessaging(); messaging.Start(link); return messaging; });

@@ -15,7 +15,7 @@ namespace GLOBE_DownloadTool.Tests
             GartelixSerialInterface link = new GartelixSerialInterface();
             List<ConnectionEventType> events = new List<ConnectionEventType>();
             link.EventConnection += (s, e) => { lock (events) events.Add(e.eventType); };
-            GartelixMessaging messaging = FormHost.Ui(() => { GartelixMessaging m = new GartelixMessaging(); m.Start(link); return m; });
+            GartelixMessaging messaging = MessagingTests.StartMessaging(link);
 
             BoardProcess board = new BoardProcess("--fw 4.5.6");
             using (board)

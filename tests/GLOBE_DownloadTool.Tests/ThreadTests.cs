@@ -12,11 +12,6 @@ namespace GLOBE_DownloadTool.Tests
 {
     public class ThreadTests
     {
-        static T OnUi<T>(T control) where T : Control
-        {
-            return FormHost.Ui(() => { control.CreateControl(); return control; });
-        }
-
         [Fact]
         public void SmartThreadLoopsUntilItsFunctionIsDone()
         {
@@ -45,10 +40,10 @@ namespace GLOBE_DownloadTool.Tests
         [Fact]
         public void ControlsAreUpdatedFromAWorkerThread()
         {
-            Label label = OnUi(new Label());
-            ProgressBar bar = OnUi(new ProgressBar());
-            ListBox list = OnUi(new ListBox());
-            CheckBox check = OnUi(new CheckBox());
+            Label label = FormHost.NewControl(() => new Label());
+            ProgressBar bar = FormHost.NewControl(() => new ProgressBar());
+            ListBox list = FormHost.NewControl(() => new ListBox());
+            CheckBox check = FormHost.NewControl(() => new CheckBox());
 
             ThreadLibrary.SetText(label, "Device Present");
             ThreadLibrary.SetBackcolour(label, Color.Red);
@@ -69,7 +64,7 @@ namespace GLOBE_DownloadTool.Tests
         [Fact]
         public void BindingListRaisesItsChangesOnTheUiThread()
         {
-            Control owner = OnUi(new Control());
+            Control owner = FormHost.NewControl(() => new Control());
             Thread ui = FormHost.Ui(() => Thread.CurrentThread);
             ThreadSafeBindingList<string> list = new ThreadSafeBindingList<string>(owner);
             List<Thread> raisedOn = new List<Thread>();
