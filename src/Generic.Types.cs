@@ -2,6 +2,7 @@ namespace Gartelix
 {
     using System;
     using System.Collections.Generic;
+    using System.Text.RegularExpressions;
 
     public class GenericEventArgs : EventArgs
     {
@@ -35,20 +36,18 @@ namespace Gartelix
 
         public GenericEventArgs(string id, Boolean success, string str_xml)
         {
-            // Splits on both angle brackets, so "<a>1</a><b>2</b>" gives
-            // "a","1","/a","b","2","/b"; consecutive tokens pair up as key then value, which
-            // stores a=1, /a=b and 2=/b.
-            string[] strings = str_xml.Split(new char[] { '<', '>' }, StringSplitOptions.RemoveEmptyEntries);
+            // Each opening tag is a key and the text after it its value, so "<a>1</a><b>2</b>"
+            // and "<a>1</><b>2</>" both store a=1 and b=2; closing tags are skipped.
+            MatchCollection elements = Regex.Matches(str_xml, "<([^/>][^>]*)>([^<]*)");
 
             this.str_identity = id;
             this.flg_successful = success;
 
-            this.dict_params = new Dictionary<string, string>(strings.Length / 2);
-            // An odd trailing token is dropped, and a repeated key keeps the last value because
-            // the indexer overwrites.
-            for (int index = 0; index < strings.Length / 2; index++)
+            this.dict_params = new Dictionary<string, string>(elements.Count);
+            // A repeated key keeps the last value because the indexer overwrites.
+            foreach (Match element in elements)
             {
-                this.dict_params[strings[(index * 2) + 0]] = strings[(index * 2) + 1];
+                this.dict_params[element.Groups[1].Value] = element.Groups[2].Value;
             }
         }
     }

@@ -26,7 +26,8 @@ namespace Gartelix.Crypto
 			{
 				aesAlg.Key = Key;
 				aesAlg.IV = IV;
-				aesAlg.BlockSize = Key.Length*8;
+				// The AES block is 128 bits whatever the key's length
+				aesAlg.BlockSize = 128;
 				// Create an encryptor to perform the stream transform.
 				ICryptoTransform encryptor = aesAlg.CreateEncryptor(aesAlg.Key, aesAlg.IV);
 
@@ -71,7 +72,8 @@ namespace Gartelix.Crypto
 			{
 				aesAlg.Key = Key;
 				aesAlg.IV = IV;
-				aesAlg.BlockSize = Key.Length*8;
+				// The AES block is 128 bits whatever the key's length
+				aesAlg.BlockSize = 128;
 				// Create a decrytor to perform the stream transform.
 				ICryptoTransform decryptor = aesAlg.CreateDecryptor(aesAlg.Key, aesAlg.IV);
 

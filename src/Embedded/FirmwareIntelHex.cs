@@ -534,9 +534,9 @@ namespace Gartelix.Embedded
                             u32_address++;
                         }
 
-                        // The next fill starts where this record ended, so records that follow one
-                        // another directly add no padding.
-                        u32_fillseg = u32_address;
+                        // The next fill starts at the end of the data already held, so a record
+                        // that goes back, or one that follows directly, adds no padding.
+                        u32_fillseg = (uint)this.lst_b_flashContents.Count;
                         // Setup our new highest value
                         if( u32_address > this.u32_highestAddress)
                         {

@@ -369,13 +369,16 @@ namespace Gartelix.Embedded
                     {
                         // This pass is also reached by a packet that answered the pending message,
                         // because that branch never clears t_incomingPacket. Only handlers for the
-                        // same ID whose System or Name is "*" are called, and only the first one
-                        // found.
+                        // same ID whose System or Name is "*", and whose other field matches the
+                        // packet's, are called, and only the first one found.
                         for (int i = 0; i < this.lst_handlers_messageRecipients.Count; i++)
                             if (this.lst_handlers_messageRecipients[i].ID == t_incomingPacket.ID)
                             {
-                                /* Only handlers with a wildcard system or name */
-                                if (this.lst_handlers_messageRecipients[i].System != "*" && this.lst_handlers_messageRecipients[i].Name != "*")
+                                /* Only handlers with a wildcard system or name; a field that is not a wildcard must match */
+                                GartelixMessageHandler t_handler = this.lst_handlers_messageRecipients[i];
+                                if ((t_handler.System != "*" && t_handler.Name != "*")
+                                    || (t_handler.System != "*" && t_handler.System != t_incomingPacket.SYSTEM)
+                                    || (t_handler.Name != "*" && t_handler.Name != t_incomingPacket.NAME))
                                     continue;
                                 else
                                 {

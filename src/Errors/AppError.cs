@@ -79,5 +79,13 @@ namespace Gartelix.Errors
             // happened.
             this.dt_errorTime = DateTime.Now; //timestamp immediately
         }
+
+        /// <summary>
+        /// One line with the error's time, file, function, error and severity
+        /// </summary>
+        public override string ToString()
+        {
+            return String.Format("<{0}> <{1}> <{2}> <{3}> <{4}>", this.Time, this.File, this.Function, this.Error, this.Severity);
+        }
     }
 }

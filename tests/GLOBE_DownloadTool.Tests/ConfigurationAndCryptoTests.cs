@@ -52,6 +52,8 @@ namespace GLOBE_DownloadTool.Tests
             Assert.Equal(32, cipher.Length);
             Assert.NotEqual(Encoding.UTF8.GetBytes("firmware key: GLOBE"), cipher);
             Assert.Equal("firmware key: GLOBE", GartelixCrypto.DecryptStringFromBytes_Aes(cipher, key, iv));
+            byte[] key32 = Encoding.ASCII.GetBytes("0123456789ABCDEF0123456789ABCDEF");
+            Assert.Equal("firmware key: GLOBE", GartelixCrypto.DecryptStringFromBytes_Aes(GartelixCrypto.EncryptStringToBytes_Aes("firmware key: GLOBE", key32, iv), key32, iv));
             Assert.Throws<ArgumentNullException>(() => GartelixCrypto.EncryptStringToBytes_Aes("", key, iv));
             Assert.Throws<ArgumentNullException>(() => GartelixCrypto.DecryptStringFromBytes_Aes(cipher, key, new byte[0]));
         }

@@ -53,6 +53,8 @@ namespace GLOBE_DownloadTool.Tests
             Assert.Equal(new byte[] { 0xAA, 0xBB }, Data(hex, 0x20, 2));
             Assert.Equal(new byte[] { 0xCC, 0xDD }, Data(hex, 0x30, 2));
             Assert.Equal(0x32u, hex.GetMaxAddress());
+            byte[] data;
+            Assert.False(hex.GetData(0x32, 1, out data));
         }
 
         [Fact]

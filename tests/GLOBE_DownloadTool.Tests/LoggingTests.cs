@@ -41,6 +41,7 @@ namespace GLOBE_DownloadTool.Tests
                 string[] first = Log.GetConcatenatedLog().ToArray();
                 Assert.Equal(2, first.Length);
                 Assert.EndsWith("--> port opened", first[0]);
+                Assert.Contains("> <Main.cs> <Load> <timeout> <ERROR_SEVERITY_CRITICAL>", first[1]);
                 Log.Record("download aborted");
                 Assert.EndsWith("--> download aborted", Assert.Single(Log.GetConcatenatedLog()));
 

@@ -98,13 +98,17 @@ namespace GLOBE_DownloadTool.Tests
             Assert.True(messaging.RegisterHandler("DIAG", "SYSTEM", "PING", payload => { received.Add("PING " + payload); return "[DIAG][SYSTEM][PING][10]pong\r"; }));
             Assert.False(messaging.RegisterHandler("DIAG", "SYSTEM", "PING", payload => null));
             Assert.True(messaging.RegisterHandler("EVENT", "*", "*", payload => { received.Add("EVENT " + payload); return null; }));
+            Assert.True(messaging.RegisterHandler("LED", "RED", "*", payload => { received.Add("RED " + payload); return null; }));
+            Assert.True(messaging.RegisterHandler("LED", "*", "*", payload => { received.Add("LED " + payload); return null; }));
 
             link.Receive("[DIAG][SYSTEM][PING][00]hi\r");
             Assert.Equal("[DIAG][SYSTEM][PING][10]pong\r", link.NextSent());
             link.Receive("[EVENT][BUTTON][PRESSED][02]1\r");
-            SpinWait.SpinUntil(() => received.Count == 2, 5000);
+            link.Receive("[LED][GREEN][ON][02]g\r");
+            link.Receive("[LED][RED][ON][02]r\r");
+            SpinWait.SpinUntil(() => received.Count == 4, 5000);
 
-            Assert.Equal(new[] { "PING hi", "EVENT 1" }, received.ToArray());
+            Assert.Equal(new[] { "PING hi", "EVENT 1", "LED g", "RED r" }, received.ToArray());
             Assert.Empty(link.Sent);
         }
     }

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using Gartelix;
 using Gartelix.DML;
 using Gartelix.Embedded;
@@ -72,6 +73,8 @@ namespace GLOBE_DownloadTool.Tests
             Assert.False(args.TestSuccessful);
             Assert.Equal("COM7", args.Parameters["port"]);
             Assert.Empty(new GenericEventArgs("Serial Error", false, "Frame").Parameters);
+            foreach (string str_xml in new[] { "<a>1</a><b>2</b>", "<a>1</><b>2</>" })
+                Assert.Equal(new[] { "a=1", "b=2" }, new GenericEventArgs("id", true, str_xml).Parameters.Select(p => p.Key + "=" + p.Value));
         }
     }
 }
