@@ -95,7 +95,7 @@ namespace GLOBE_DownloadTool.Tests
             while (!Ui(condition))
             {
                 if (DateTime.Now > deadline)
-                    Assert.Fail("timed out waiting for " + what + "; open: " + Ui(() => string.Join(" / ", Application.OpenForms.Cast<Form>().Select(f => f.Text))) + " status: " + Ui(() => this.Form.Controls.Find("lbl_firmwareStatus", true)[0].Text) + "; the log:\n" + string.Join("\n", Gartelix.Logging.Log.GetConcatenatedLog()));
+                    Assert.Fail("timed out waiting for " + what + "; open: " + Ui(() => string.Join(" / ", Application.OpenForms.Cast<Form>().Select(f => f.Text))) + " status: " + this.Text("lbl_firmwareStatus") + "; the log:\n" + string.Join("\n", Gartelix.Logging.Log.GetConcatenatedLog()));
                 Thread.Sleep(100);
             }
         }
