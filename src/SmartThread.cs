@@ -117,8 +117,8 @@ namespace Gartelix
                     /* first safety cleanup */
                     if (this.thread_activeThread != null)
                     {
-                        // Drops the reference only; a previous thread that has not yet seen the
-                        // stop flag may still be running its last pass.
+                        // Drops the reference only; a previous thread still in its sleep or call
+                        // sees that it was replaced and ends without another call.
                         this.thread_activeThread = null;
                     }
 
@@ -212,8 +212,8 @@ namespace Gartelix
             // Marks the loop as running before the first pass.
             this.flg_threadActive = true;
             // Sleep comes before each call, so the first call is delayed by one period and a sleep
-            // of 0 loops without pausing.
-            while (!this.flg_threadTerminate)
+            // of 0 loops without pausing. A thread that a later Start has replaced stops here.
+            while (!this.flg_threadTerminate && Thread.CurrentThread == this.thread_activeThread)
             {
                 try
                 {
@@ -224,14 +224,14 @@ namespace Gartelix
                         Thread.Sleep((int)this.u32_sleepPeriod);
                     }
 
-                    if (!this.flg_paused)
+                    if (!this.flg_paused && Thread.CurrentThread == this.thread_activeThread)
                     {
 
                         // The function receives the object Start was given.
-                        if (this.delegate_function(obj_toUse))
+                        if (this.delegate_function(obj_toUse) && Thread.CurrentThread == this.thread_activeThread)
                         {
                             // Ends the loop after this pass and leaves the terminate flag set, so
-                            // Start may be called again.
+                            // Start may be called again; a replaced thread leaves it alone.
                             this.flg_threadTerminate = true;
                         }
                     }
@@ -243,15 +243,21 @@ namespace Gartelix
 
                     //log the exception and output an error
                     Log.Record("EXCEPTION : SmartThread::thread_Execution() -- Exeception received ==> " + er.Message + "\r\n");
-                    // Any exception from the function ends the thread for good, but the terminate
-                    // flag stays false, so Start refuses to run again until Stop is called.
-                    this.flg_threadActive = false;
+                    // Any exception from the function ends the thread and sets the terminate flag,
+                    // so Start may be called again; a replaced thread leaves both flags alone.
+                    if (Thread.CurrentThread == this.thread_activeThread)
+                    {
+                        this.flg_threadTerminate = true;
+                        this.flg_threadActive = false;
+                    }
                     return; //no Exception rethrow as this is a breaking possibility and will crash the application
                 }
 
             }
-            // Cleared on a normal exit so the finalizer's wait can finish.
-            this.flg_threadActive = false;
+            // Cleared on a normal exit so the finalizer's wait can finish; a replaced thread
+            // leaves it to the thread that replaced it.
+            if (Thread.CurrentThread == this.thread_activeThread)
+                this.flg_threadActive = false;
         }
     }
 }

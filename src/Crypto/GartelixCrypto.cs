@@ -24,10 +24,11 @@ namespace Gartelix.Crypto
 			// with the specified key and IV. 
 			using (AesManaged aesAlg = new AesManaged())
 			{
+				// The AES block is 128 bits whatever the key's length; it is set first, as setting
+				// it may drop an IV already given
+				aesAlg.BlockSize = 128;
 				aesAlg.Key = Key;
 				aesAlg.IV = IV;
-				// The AES block is 128 bits whatever the key's length
-				aesAlg.BlockSize = 128;
 				// Create an encryptor to perform the stream transform.
 				ICryptoTransform encryptor = aesAlg.CreateEncryptor(aesAlg.Key, aesAlg.IV);
 
@@ -70,10 +71,11 @@ namespace Gartelix.Crypto
 			string plaintext = null;
 			using (AesManaged aesAlg = new AesManaged())
 			{
+				// The AES block is 128 bits whatever the key's length; it is set first, as setting
+				// it may drop an IV already given
+				aesAlg.BlockSize = 128;
 				aesAlg.Key = Key;
 				aesAlg.IV = IV;
-				// The AES block is 128 bits whatever the key's length
-				aesAlg.BlockSize = 128;
 				// Create a decrytor to perform the stream transform.
 				ICryptoTransform decryptor = aesAlg.CreateDecryptor(aesAlg.Key, aesAlg.IV);
 

@@ -28,8 +28,9 @@ namespace Gartelix.DML
             elements = stripped.Split(new string[] { "</>" }, StringSplitOptions.RemoveEmptyEntries);
             for (int i = 0; i < elements.Length; i++)
             {
-                // The last '>' ends the key, so "<name>value" yields key "NAME" and value "value".
-                indx = elements[i].LastIndexOf('>');
+                // The first '>' ends the key, so "<name>value" yields key "NAME" and value "value",
+                // and a '>' in the value stays in the value.
+                indx = elements[i].IndexOf('>');
                 if (indx < 0)
                 {
                     Logging.Log.Record("GartelixDML::Breakdown() - The Element [" + elements[i] + "] does not contain a valid DML Encoded Item.\r\n    - Failed at the find of the closing '>' of the identifier");

@@ -45,8 +45,8 @@ namespace Gartelix.Logging
         public static void Clear()
         {
             // Replacing the buffer discards all queued entries; the file keeps everything and only
-            // gets a marker line.
-            circular_str_logStrings = null;
+            // gets a marker line. The field is never null, so a Record on another thread still
+            // has a buffer.
             circular_str_logStrings = new CircularBuffer<string>(100000);
 
             if (rtb_log != null)
@@ -247,7 +247,6 @@ namespace Gartelix.Logging
         /// </summary>
         public void Clear()
         {
-            LocalLog.circular_str_logStrings = null;
             LocalLog.circular_str_logStrings = new CircularBuffer<string>(100000);
 
             if (LocalLog.rtb_log != null)

@@ -120,6 +120,8 @@ namespace Gartelix.Storage
                 if (str_sourceConfig[count].Contains(@"//"))
                 {
                     str_finalConfig.Add(str_sourceConfig[count]);
+                    // A key whose value holds "//" was saved as this line, so it is not appended again.
+                    str_inNeed.RemoveAll(key => str_sourceConfig[count] == key + "==" + dict_str_config[key]);
                     continue;
                 }
 

@@ -28,8 +28,10 @@ namespace Gartelix.USB
             grid.DataSource = items;
             form.Controls.Add(grid);
 
-            // Modal, so the caller is blocked until the window is closed.
+            // Modal, so the caller is blocked until the window is closed; a closed modal form is
+            // not disposed by itself.
             form.ShowDialog();
+            form.Dispose();
         }
 
         /// <summary>
@@ -48,6 +50,7 @@ namespace Gartelix.USB
             form.Controls.Add(grid);
 
             form.ShowDialog();
+            form.Dispose();
         }
 
         /// <summary>
@@ -137,9 +140,11 @@ namespace Gartelix.USB
                 }
             }
             this.Details = details;
-            // This is the last token whatever it holds; for IDs with no serial it is an instance
-            // path piece, and an ID that splits to nothing throws here.
-            this.Serial = split[split.Length - 1]; // Always the last in the Array!
+            // The serial is the last token of a USB ID. An instance part holding '&' is one
+            // Windows made up for a device with no serial, and a non-USB ID has none, so Serial
+            // stays null for both.
+            if (this.VendorID != null && !deviceID.Substring(deviceID.LastIndexOf('\\') + 1).Contains("&"))
+                this.Serial = split[split.Length - 1]; // Always the last in the Array!
             this.Description = description;
         }
 

@@ -35,6 +35,23 @@ namespace GLOBE_DownloadTool.Tests
             Assert.True(SpinWait.SpinUntil(() => s32_calls > s32_paused + 2, 5000));
             thread.Stop();
             Assert.True(SpinWait.SpinUntil(() => !thread.Active, 5000));
+
+            SmartThread slow = new SmartThread("restarted", 100);
+            int s32_first = 0;
+            HashSet<Thread> callers = new HashSet<Thread>();
+            Assert.True(slow.Start(passed => { Interlocked.Increment(ref s32_first); return false; }));
+            Assert.True(SpinWait.SpinUntil(() => s32_first == 1, 5000));
+            slow.Stop();
+            Assert.True(slow.Start(passed => { lock (callers) callers.Add(Thread.CurrentThread); return false; }));
+            Thread.Sleep(500);
+            slow.Stop();
+            Assert.Single(callers);
+
+            SmartThread failing = new SmartThread("failing", 1);
+            bool flg_thrown = false;
+            Assert.True(failing.Start(passed => { flg_thrown = true; throw new InvalidOperationException("board gone"); }));
+            Assert.True(SpinWait.SpinUntil(() => flg_thrown && !failing.Active, 5000));
+            Assert.True(failing.Start(passed => true));
         }
 
         [Fact]

@@ -45,7 +45,7 @@ namespace GLOBE_DownloadTool.Tests
             USBDeviceInfo serial = EnumerateDevices.GetUSBComDevices().Single();
             Assert.Equal(new[] { "0403", "6015", "0000", "USB Serial Port (COM7)", "USB Serial Port" },
                          new[] { serial.VendorID, serial.ProductID, serial.Serial, serial.Details, serial.Description });
-            Assert.Equal("2C1D", EnumerateDevices.GetUSBDevices().Single(device => device.VendorID == "046D").Serial);
+            Assert.Null(EnumerateDevices.GetUSBDevices().Single(device => device.VendorID == "046D").Serial);
 
             foreach (Tuple<Action, int> show in new[] { Tuple.Create((Action)EnumerateDevices.ShowDevices, 2), Tuple.Create((Action)EnumerateDevices.ShowSerialDevices, 1) })
             {
