@@ -51,15 +51,15 @@ namespace Gartelix.Embedded
         public string GetAsBinaryFile(UInt32 u32_columns, string str_valueSeperator)
         {
             // Setup our return value
-            UInt32 u32_column  = 0;
-            // The column counter starts at 0 and a break is written only after it reaches
-            // u32_columns. Each line therefore holds u32_columns+1 values. The byte at the max
-            // address is not output.
+            UInt32 u32_column  = 1;
+            // The column counter counts the values on the line, 1 for the first, and a break is
+            // written after the u32_columns-th. The max address is one past the last byte, and an
+            // empty image, whose min address is above its max, gives an empty string.
             UInt32 u32_address = this.GetMinAddress();
             StringBuilder sb_retVal = new StringBuilder();
 
             // Loop through the binary file until we get to our giant text string
-            while( u32_address != GetMaxAddress() )
+            while( u32_address < GetMaxAddress() )
             {   // Append our data address out.
                 sb_retVal.Append(this.lst_b_flashContents[(int)u32_address].ToString("X2"));
                 
@@ -72,7 +72,7 @@ namespace Gartelix.Embedded
                 // Check if we need a new line
                 if (u32_column == u32_columns)
                 {
-                    u32_column = 0;
+                    u32_column = 1;
                     sb_retVal.Append("\n");
                 }
                 else

@@ -124,9 +124,15 @@ namespace Gartelix.Embedded
         public bool UpdateInterface(GartelixEmbeddedCommsInterface newInterface)
         {
             // Passing the current interface again returns false and does not subscribe its events
-            // a second time. Passing null never clears the current one.
+            // a second time. Passing null never clears the current one. The interface replaced
+            // is no longer listened to.
             if ((newInterface != null) && (newInterface != this.if_messaging))
             {
+                if (this.if_messaging != null)
+                {
+                    this.if_messaging.EventStringPacketReceived -= this.messaging_EventPacketReceived;
+                    this.if_messaging.EventConnection -= this.messaging_EventConnection;
+                }
                 this.if_messaging = newInterface;
                 this.if_messaging.EventStringPacketReceived += this.messaging_EventPacketReceived;
                 this.if_messaging.EventConnection += this.messaging_EventConnection;
@@ -330,9 +336,9 @@ namespace Gartelix.Embedded
                         }
                         else /* IF THE CURRENT PACKET WAS NOT A RESPONSE,but there is a pending message, just pass it to the handler */
                         {
-                            /* Find the correct handler for the incoming message, there is no difference between ID == id::* and id::system::name */
+                            /* Find the correct handler for the incoming message, as when nothing is pending; wildcard handlers come after */
                             for (int i = 0; i < this.lst_handlers_messageRecipients.Count; i++)
-                                if (this.lst_handlers_messageRecipients[i].ID == t_incomingPacket.ID)
+                                if (this.lst_handlers_messageRecipients[i].UID == t_incomingPacket.UID)
                                 {
                                     /* Notify the handler, if required, and send a response */
                                     string str_response = this.lst_handlers_messageRecipients[i].handler(t_incomingPacket.PAYLOAD);
@@ -413,7 +419,7 @@ namespace Gartelix.Embedded
                             /* See if the interface will take the packet, if not then wait 1 second and try again */
                             if (this.if_messaging.Transmit(t_pendingMessage.vp_packet.ToString()))
                             {
-                                this.t_mesgDetails.str_sending = t_pendingMessage.vp_packet.ToString();
+                                t_details.str_sending = t_pendingMessage.vp_packet.ToString();
                                 t_details.u32_packetsSent += 1;
                                 u32_transmitTimer = t_pendingMessage.Timeout;
                             }
@@ -468,6 +474,9 @@ namespace Gartelix.Embedded
                 /* Give some time back to the system */
                 Thread.Sleep(1);
             }
+
+            // The loop ends only when cancelled, and the completion reports it so.
+            e.Cancel = true;
         }
 
         private void worker_ProgressChanged(object sender, ProgressChangedEventArgs e)
@@ -526,6 +535,12 @@ namespace Gartelix.Embedded
             if (disposing && (components != null))
             {
                 components.Dispose();
+            }
+            // Inside this class Dispose() is the private one above, which cancels the worker
+            // that Start began.
+            if (disposing && (this.bg_messageWorker != null))
+            {
+                this.Dispose();
             }
             base.Dispose(disposing);
         }

@@ -154,7 +154,7 @@ namespace Gartelix.Embedded
             this.str_system = sys;
             this.str_payload= data;
             // The code text is read as hex, so "0A" becomes 10. Text that is not hex, or is larger
-            // than FF, throws instead of returning null.
+            // than FF, throws; Parse returns null for such a packet instead.
             this.u8_code    = byte.Parse(cod, NumberStyles.HexNumber);
             this.str_serial = serial;
         }   // GartelixPacket(string identity, string sys, string nam, string cod, string data)
@@ -202,12 +202,13 @@ namespace Gartelix.Embedded
             if (this.str_system != comparePacket.str_system) return false;
             if (this.str_name != comparePacket.str_name)    return false;
 
-            // Only the ID, system and name are compared against the other packet. The message code
-            // checked here is this packet's own, and the other packet's code is never examined.
+            // A command is answered by a reply code; another command (00) or a notice that needs
+            // no response (02) with the same ID, system and name is not its response.
             switch(this.u8_code)
             {
                 case (byte)GartelixMessageCode.MESSAGING_COMMAND:
-                    return true;
+                    return comparePacket.u8_code != (byte)GartelixMessageCode.MESSAGING_COMMAND
+                        && comparePacket.u8_code != (byte)GartelixMessageCode.MESSAGING_NO_RESPONSE;
             }
 
             // Nope, we are not a match
@@ -343,8 +344,9 @@ namespace Gartelix.Embedded
                 }
             }
 
-            // Check if we got everything we need
-            if( stringList.Count < 5 )
+            // Check if we got everything we need, with a code of one hex byte
+            byte u8_code;
+            if( stringList.Count < 5 || !byte.TryParse(stringList[3], NumberStyles.HexNumber, CultureInfo.InvariantCulture, out u8_code) )
             {
                 // Ignore DEBUG info
                 if (data.Contains("[DEBUG]") == false)
@@ -357,8 +359,7 @@ namespace Gartelix.Embedded
             }
             if (serial.Length == 0)
             {
-                // Any extra elements in stringList are ignored. A code that is not hex throws from
-                // the constructor rather than returning null.
+                // Any extra elements in stringList are ignored.
                 return new GartelixPacket(stringList[0], stringList[1], stringList[2], stringList[3], stringList[4]); ;
             }
             return new GartelixPacket(stringList[0], stringList[1], stringList[2], stringList[3], stringList[4], serial.ToString());

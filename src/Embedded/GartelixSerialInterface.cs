@@ -197,6 +197,10 @@ namespace Gartelix.Embedded
                     // Open Serial Port pair
                     port_Serial.Open();
 
+                    // Run backgroud worker service ! It throws while the last one's completion
+                    // is still to come, before any state below is set.
+                    bg_worker.RunWorkerAsync();
+
                     // Update our Device Variables
                     str_port = port;
                     s32_baud = baud;
@@ -204,9 +208,6 @@ namespace Gartelix.Embedded
 
                     // Restart/Start Timer !
                     timer_idleTimer.Start();
-
-                    // Run backgroud worker service !
-                    bg_worker.RunWorkerAsync();
 
                     // Report connection !
                     if(EventConnection != null)
@@ -256,7 +257,8 @@ namespace Gartelix.Embedded
             }
 
             // Clear Receive Queue !
-            queue_char_rxData.Clear();
+            lock (queue_char_rxData)
+                queue_char_rxData.Clear();
 
             // Log Event
             Log.Record("GartelixSerialInterface.Close() - Closed Port [" + reason + "]");
@@ -313,7 +315,9 @@ namespace Gartelix.Embedded
                 EventErrorReceived(this, new GenericEventArgs("Serial Error", false, e.EventType.ToString()));
             }
 
-            Close("Port Error");
+            // Closing the port ends the worker, whose completion runs Close on the thread that
+            // opened the port, where the timer and the connection event belong.
+            port_Serial.Close();
         }
 
         private void SerialDataReceived(object sender, SerialDataReceivedEventArgs e)

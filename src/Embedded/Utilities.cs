@@ -30,10 +30,10 @@ namespace Gartelix.Embedded
             // We need to ensure we are an even value
             u32_end &= 0xFFFFFFFE;
 
-            // The end was rounded down to even, but the start may still be odd. In that case the
-            // second read at i+1 can reach index u32_end and may run past the array. When the
-            // length is odd, the last byte is always left out.
-            for (uint i = u32_start; (i < ba_data.Length) && (i < u32_end); i++)
+            // Only whole pairs are summed: the second read at i+1 stays below the end and inside the
+            // array, so with an odd start the byte left over at the end is left out, as the last
+            // byte of an odd length is.
+            for (uint i = u32_start; (i + 1 < ba_data.Length) && (i + 1 < u32_end); i++)
             {   // Setup our 16bit
                 if( flg_isBigEndian == false )
                 {
@@ -173,7 +173,11 @@ namespace Gartelix.Embedded
 
             // Setup our loop counter
             uint u32_bc = 0;
-            // An empty list allocates a zero-length array, so this line throws.
+            // An empty list gives an empty array.
+            if( retVal.Length == 0 )
+            {
+                return retVal;
+            }
             retVal[0]   = 0;
             for (int i = 0; i < lst_bits.Count; i++ )
             {

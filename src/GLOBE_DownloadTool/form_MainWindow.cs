@@ -187,6 +187,7 @@ namespace GLOBE_DownloadTool
 			{
 				//Device has been removed
 				this.DeviceRemoved();
+				this.vsi_interface.Close("Device Removed");
 				this.vsi_interface = null;
 				Log.Record("Device Removed");
 				this.vst_firmwareFileVersion.State = colorState_e.UI_STATE_IDLE;
@@ -205,7 +206,12 @@ namespace GLOBE_DownloadTool
 			try
 			{
 				this.vsi_interface				= new GartelixSerialInterface();
-				this.vsi_interface.Open(commDevice, Int32.Parse(this.vc_config.GetConfig("BAUDRATE")));
+				// A port that does not open leaves no interface, so the next scan tries again.
+				if(!this.vsi_interface.Open(commDevice, Int32.Parse(this.vc_config.GetConfig("BAUDRATE"))))
+				{
+					this.vsi_interface			= null;
+					return false;
+				}
 	            this.vm_device.UpdateInterface(this.vsi_interface);
 
 				this.vst_deviceScanning.State       = colorState_e.UI_STATE_ACTIVE;
@@ -222,6 +228,7 @@ namespace GLOBE_DownloadTool
 			catch(Exception E)
 			{
 				Log.Record("SELDERIA.OpenDevice() - Failed to open the Device [" + commDevice + "] with Exception :\r\n" + E.Message);
+				this.vsi_interface				= null;
 				return false;
 			}
 		}
@@ -325,7 +332,8 @@ namespace GLOBE_DownloadTool
 		private void LoadFirmwareFile(string filename)
 		{
 			bool flg_isFirstLine			= true;
-			StreamReader sr_inputFile		= new StreamReader(filename);
+			// Disposed however the method ends, an exception included.
+			using StreamReader sr_inputFile	= new StreamReader(filename);
 
 			Dictionary<string, string>	dict_help;
 
@@ -370,6 +378,14 @@ namespace GLOBE_DownloadTool
 				}
 
 				this.lst_msg_loadedFirmwareFile.Add(vmesg_temp);
+			}
+
+			// A file with no header line at all is no firmware file either.
+			if(flg_isFirstLine)
+			{
+				sr_inputFile.Close();
+				DevExpress.XtraEditors.XtraMessageBox.Show("The file [" + filename + "] is not a valid Firmware File", "Error");
+				return;
 			}
 
 			this.lst_msg_loadedFirmwareFile.Add(new GartelixMessage("DIAG", "FIRMWARE", "COMPLETE", "true", 1000, 5, true, function_completeHandler: handle_FirmwareComplete));

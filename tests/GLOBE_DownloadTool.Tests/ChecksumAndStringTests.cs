@@ -17,6 +17,7 @@ namespace GLOBE_DownloadTool.Tests
             Assert.Equal(0x1136, utilities.Checksum16(data));   // 0x1234 + 0xFF02, wrapped
             Assert.Equal((ushort)(0x3412 + 0x02FF), utilities.Checksum16(data, flg_isBigEndian: false));
             Assert.Equal(0xFF02, utilities.Checksum16(data, 2, 4));
+            Assert.Equal(0x34FF, utilities.Checksum16(new byte[] { 0x12, 0x34, 0xFF, 0x02 }, 1));
             Assert.Equal((0x12 + 0x34 + 0xFF + 0x02 + 0x77) & 0xFF, utilities.Checksum8(data));
         }
 

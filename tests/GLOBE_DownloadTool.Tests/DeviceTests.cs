@@ -33,17 +33,19 @@ namespace GLOBE_DownloadTool.Tests
         [Fact]
         public void BoardOfAnotherProductIsNotOpenedAndAFailedQueryAsksForAReconnect()
         {
-            BoardProcess.UseNewDeviceFolder();
+            string str_folder = BoardProcess.UseNewDeviceFolder();
             using (FormHost host = new FormHost())
             {
                 using (BoardProcess board = new BoardProcess("--product 6001"))
                 {
+                    // A device listed whose port does not open is not taken as found.
+                    System.IO.File.WriteAllLines(System.IO.Path.Combine(str_folder, "COM9.pnp"), new[] { @"DeviceID=FTDIBUS\VID_0403+PID_6015+B2A\0000", "Description=USB Serial Port", "Caption=USB Serial Port (COM9)" });
                     System.Threading.Thread.Sleep(4000);
                     Assert.Equal("Scanning", host.Status("vst_deviceScanning"));
                     Assert.False(board.HasLine("SYSTEM"));
                 }
 
-                using (new BoardProcess("--fail GETFW"))
+                using (new BoardProcess("--fail GETFW", "COM9"))
                     host.WaitFor(() => host.Status("vst_deviceFirmware") == "Failed, Please Reconnect device", "the GETFW failure");
             }
         }

@@ -60,6 +60,10 @@ namespace GLOBE_DownloadTool.Tests
                 host.Click("btn_loadFirmware");
                 host.Answer("Load Firmware File", "Open", str_bad);
                 Assert.Equal("The file [" + str_bad + "] is not a valid Firmware File", host.Answer("Error", "OK"));
+                string str_empty = WriteFile("empty.fw", "no header", "<BLK>0001</>");
+                host.Click("btn_loadFirmware");
+                host.Answer("Load Firmware File", "Open", str_empty);
+                Assert.Equal("The file [" + str_empty + "] is not a valid Firmware File", host.Answer("Error", "OK"));
                 host.Click("btn_sendFirmware");
                 Assert.Equal("Please Load a FILE", host.Answer("INFO", "OK"));
 

@@ -38,7 +38,7 @@ namespace GLOBE_DownloadTool.Tests
             Assert.Equal(0x14u, hex.GetMaxAddress());
             Assert.Equal(0x03, hex.GetByte(0x12));
             Assert.Equal(new[] { ":0400100001020304E2" }, hex.ToStringList(16));
-            Assert.Equal("01 02 03 \n04 ", hex.GetAsBinaryFile(2, " "));
+            Assert.Equal("01 02 \n03 04 \n", hex.GetAsBinaryFile(2, " "));
 
             string str_out = Path.GetTempFileName();
             Assert.True(hex.Write(str_out));

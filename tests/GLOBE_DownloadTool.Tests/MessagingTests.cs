@@ -3,6 +3,7 @@ using System.Collections.Concurrent;
 using System.Collections.Generic;
 using System.Threading;
 using Gartelix.Embedded;
+using Gartelix.Logging;
 using Xunit;
 
 namespace GLOBE_DownloadTool.Tests
@@ -47,6 +48,8 @@ namespace GLOBE_DownloadTool.Tests
             Assert.Equal(GartelixMessageCode.MESSAGING_SUCCESS_RESPONSE, packet.Response());
             Assert.Equal("[DIAG][SYSTEM][GETFW][10]1.0.0\r", packet.ToString());
             Assert.Null(GartelixPacket.Parse("[DIAG][SYSTEM]\r"));
+            Assert.Null(GartelixPacket.Parse("[DIAG][SYSTEM][GETFW][1G]1.0.0\r"));
+            Assert.False(new GartelixPacket("DIAG", "SYSTEM", "GETFW", 0x00, null).IsResponse(GartelixPacket.Parse("[DIAG][SYSTEM][GETFW][00]\r")));
         }
 
         [Fact]
@@ -66,6 +69,10 @@ namespace GLOBE_DownloadTool.Tests
             bool result;
             Assert.True(results.TryTake(out result, 5000));
             Assert.False(result);
+
+            List<string> log = new List<string>();
+            FormHost.Ui(() => { messaging.Dispose(); return true; });
+            Assert.True(SpinWait.SpinUntil(() => { log.AddRange(Log.GetConcatenatedLog()); return log.Exists(line => line.Contains("ended due to CANCELLATION")); }, 5000));
         }
 
         [Fact]
@@ -110,6 +117,12 @@ namespace GLOBE_DownloadTool.Tests
 
             Assert.Equal(new[] { "PING hi", "EVENT 1", "LED g", "RED r" }, received.ToArray());
             Assert.Empty(link.Sent);
+
+            messaging.EnqueueMessage(new GartelixMessage("DIAG", "SYSTEM", "GETFW", null, 5000, thread_ExitCommand: true, function_completeHandler: null));
+            link.NextSent();
+            link.Receive("[LED][GREEN][ON][02]pending\r");
+            SpinWait.SpinUntil(() => received.Count == 5, 5000);
+            Assert.Equal("LED pending", received[4]);
         }
     }
 }

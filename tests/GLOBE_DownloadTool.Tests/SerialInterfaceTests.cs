@@ -40,6 +40,9 @@ namespace GLOBE_DownloadTool.Tests
             using (new BoardProcess("", board.Port))
             {
                 Assert.True(FormHost.Ui(() => link.TryReopen()));
+                Assert.False(FormHost.Ui(() => { link.Close("replugged"); link.Open(board.Port, 115200); return link.PortOpen; }));
+                Assert.Equal("Closed", link.Port);
+                Assert.True(SpinWait.SpinUntil(() => FormHost.Ui(() => link.Open(board.Port, 115200)), 5000));
                 link.Close("test over");
             }
         }
