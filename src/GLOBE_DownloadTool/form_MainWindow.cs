@@ -383,7 +383,6 @@ namespace GLOBE_DownloadTool
 			// A file with no header line at all is no firmware file either.
 			if(flg_isFirstLine)
 			{
-				sr_inputFile.Close();
 				DevExpress.XtraEditors.XtraMessageBox.Show("The file [" + filename + "] is not a valid Firmware File", "Error");
 				return;
 			}
