@@ -127,6 +127,7 @@ namespace Gartelix.USB
             // For example, "USB\VID_1234&PID_ABCD\SN01" splits into USB, VID_1234, PID_ABCD and
             // SN01.
             string[] split = deviceID.Split(new char[] { '\\', '&', ' ', '+' }, StringSplitOptions.RemoveEmptyEntries);
+            int i_serial = split.Length;
             for (int i = 0; i < split.Length; i++)
             {
                 // Non-USB IDs have no VID_ token, so VendorID stays null.
@@ -137,14 +138,16 @@ namespace Gartelix.USB
                 if (split[i].Contains("PID_"))
                 {
                     this.ProductID = split[i].Replace("PID_", string.Empty);
+                    i_serial = i + 1;
                 }
             }
             this.Details = details;
-            // The serial is the last token of a USB ID. An instance part holding '&' is one
-            // Windows made up for a device with no serial, and a non-USB ID has none, so Serial
+            // The serial is the token after the product ID: SN01 above, A10001A in
+            // "FTDIBUS\VID_0403+PID_6015+A10001A\0000". An instance part holding '&' is one Windows
+            // made up for a device with no serial, and an ID with no VID_ token has none, so Serial
             // stays null for both.
-            if (this.VendorID != null && !deviceID.Substring(deviceID.LastIndexOf('\\') + 1).Contains("&"))
-                this.Serial = split[split.Length - 1]; // Always the last in the Array!
+            if (this.VendorID != null && i_serial < split.Length && !deviceID.Substring(deviceID.LastIndexOf('\\') + 1).Contains("&"))
+                this.Serial = split[i_serial];
             this.Description = description;
         }
 

@@ -43,7 +43,7 @@ namespace GLOBE_DownloadTool.Tests
             File.WriteAllLines(Path.Combine(str_folder, "hid.pnp"), new[] { @"DeviceID=USB\VID_046D&PID_C077\5&2C1D", "Description=USB Input Device", "Caption=USB Input Device" });
 
             USBDeviceInfo serial = EnumerateDevices.GetUSBComDevices().Single();
-            Assert.Equal(new[] { "0403", "6015", "0000", "USB Serial Port (COM7)", "USB Serial Port" },
+            Assert.Equal(new[] { "0403", "6015", "A10001A", "USB Serial Port (COM7)", "USB Serial Port" },
                          new[] { serial.VendorID, serial.ProductID, serial.Serial, serial.Details, serial.Description });
             Assert.Null(EnumerateDevices.GetUSBDevices().Single(device => device.VendorID == "046D").Serial);
 
