@@ -30,22 +30,22 @@ namespace Gartelix.Embedded
             get { return this.flg_requiresResponse; }
         }
 
-        public GartelixMessage(string id, string system, string name, string payload, uint timeout, uint retries = 0, bool thread_ExitCommand = false, handler_ResponseReceived function_completeHandler = null)
+        public GartelixMessage(string id, string system, string name, string payload, uint timeout, uint retries = 0, bool requiresResponse = false, handler_ResponseReceived function_completeHandler = null)
         {
-            // A message that needs a response is built with packet code 0, and a plain action with
-            // code 2.
-            if (thread_ExitCommand)
+            // A message that needs a response is built as a command, and a plain action as a
+            // notice that needs no response.
+            if (requiresResponse)
             {
-                this.vp_packet = new GartelixPacket(id, system, name, 0, payload, null);
+                this.vp_packet = new GartelixPacket(id, system, name, (byte)GartelixMessageCode.MESSAGING_COMMAND, payload, null);
             }
             else
             {
-                this.vp_packet = new GartelixPacket(id, system, name, 2, payload, null);
+                this.vp_packet = new GartelixPacket(id, system, name, (byte)GartelixMessageCode.MESSAGING_NO_RESPONSE, payload, null);
             }
 
             this.u32_timeout = timeout;
             this.u32_retries = retries;
-            this.flg_requiresResponse = thread_ExitCommand;
+            this.flg_requiresResponse = requiresResponse;
             this.ResponseHandler = function_completeHandler;
             this.str_id = id + "::" + system + "::" + name;
         }

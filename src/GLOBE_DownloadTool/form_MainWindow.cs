@@ -32,9 +32,9 @@ namespace GLOBE_DownloadTool
 		/// Instance field initializers cannot refer to instance methods, so the completion handler
 		/// is static and reaches the form through form_mainInstance.
 		/// </summary>
-		private readonly GartelixMessage	mesg_getSerial		= new GartelixMessage("DIAG", "SYSTEM", "GETSERIAL",	null, 500, thread_ExitCommand: true, function_completeHandler: handle_SystemResponse);
-		private readonly GartelixMessage	mesg_getID			= new GartelixMessage("DIAG", "SYSTEM", "GETID",		null, 500, thread_ExitCommand: true, function_completeHandler: handle_SystemResponse);
-		private readonly GartelixMessage	mesg_getFW			= new GartelixMessage("DIAG", "SYSTEM", "GETFW",		null, 500, thread_ExitCommand: true, function_completeHandler: handle_SystemResponse);
+		private readonly GartelixMessage	mesg_getSerial		= new GartelixMessage("DIAG", "SYSTEM", "GETSERIAL",	null, 500, requiresResponse: true, function_completeHandler: handle_SystemResponse);
+		private readonly GartelixMessage	mesg_getID			= new GartelixMessage("DIAG", "SYSTEM", "GETID",		null, 500, requiresResponse: true, function_completeHandler: handle_SystemResponse);
+		private readonly GartelixMessage	mesg_getFW			= new GartelixMessage("DIAG", "SYSTEM", "GETFW",		null, 500, requiresResponse: true, function_completeHandler: handle_SystemResponse);
 
 
 		static form_MainWindow			form_mainInstance		= null;

@@ -81,7 +81,7 @@ namespace GLOBE_DownloadTool.Tests
             TestLink link = new TestLink();
             GartelixMessaging messaging = StartMessaging(link);
             BlockingCollection<string> results = new BlockingCollection<string>();
-            messaging.EnqueueMessage(new GartelixMessage("DIAG", "SYSTEM", "GETID", null, 200, thread_ExitCommand: true,
+            messaging.EnqueueMessage(new GartelixMessage("DIAG", "SYSTEM", "GETID", null, 200, requiresResponse: true,
                 function_completeHandler: (m, success, payload) => results.Add(success + " " + payload)));
 
             link.NextSent();
@@ -118,7 +118,7 @@ namespace GLOBE_DownloadTool.Tests
             Assert.Equal(new[] { "PING hi", "EVENT 1", "LED g", "RED r" }, received.ToArray());
             Assert.Empty(link.Sent);
 
-            messaging.EnqueueMessage(new GartelixMessage("DIAG", "SYSTEM", "GETFW", null, 5000, thread_ExitCommand: true, function_completeHandler: null));
+            messaging.EnqueueMessage(new GartelixMessage("DIAG", "SYSTEM", "GETFW", null, 5000, requiresResponse: true, function_completeHandler: null));
             link.NextSent();
             link.Receive("[LED][GREEN][ON][02]pending\r");
             SpinWait.SpinUntil(() => received.Count == 5, 5000);

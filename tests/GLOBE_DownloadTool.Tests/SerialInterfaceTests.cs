@@ -26,7 +26,7 @@ namespace GLOBE_DownloadTool.Tests
 
                 string str_version = null;
                 ManualResetEventSlim answered = new ManualResetEventSlim();
-                messaging.EnqueueMessage(new GartelixMessage("DIAG", "SYSTEM", "GETFW", null, 500, thread_ExitCommand: true,
+                messaging.EnqueueMessage(new GartelixMessage("DIAG", "SYSTEM", "GETFW", null, 500, requiresResponse: true,
                     function_completeHandler: (source, success, payload) => { str_version = success ? payload : "failed"; answered.Set(); }));
                 Assert.True(answered.Wait(10000));
                 Assert.Equal("4.5.6", str_version);
