@@ -266,7 +266,7 @@ namespace Gartelix.Embedded
             UInt16 u16_tmp      = 0;
             for( int bc = 0; bc < lst_b_flashContents.Count; bc++ )
             {
-                u16_tmp = (UInt16)lst_b_flashContents[bc];
+                u16_tmp = lst_b_flashContents[bc];
                 bc++;
                 if( bc < lst_b_flashContents.Count )
                 {
@@ -286,8 +286,8 @@ namespace Gartelix.Embedded
             // Encoding starts at the lowest address. Everything below it is padding and is never
             // emitted.
             UInt32 u32_counter              = this.u32_lowestAddress;
-            UInt16 u32_upperAddressPointer  = 0;
-            UInt16 u32_lowerAddressPointer  = 0;
+            UInt16 u16_upperAddressPointer  = 0;
+            UInt16 u16_lowerAddressPointer  = 0;
             byte   u8_empty                 = 0;
 
             // Setup our return value
@@ -296,10 +296,10 @@ namespace Gartelix.Embedded
             {
                 // An extended linear address record is emitted each time the upper 16 bits change.
                 // Its payload is the high byte first, as the parser reads it.
-                if( u32_upperAddressPointer !=  (UInt16)(u32_counter >> 16))
+                if( u16_upperAddressPointer !=  (UInt16)(u32_counter >> 16))
                 {
-                    u32_upperAddressPointer = (UInt16)(u32_counter >> 16);
-                    retVal.Add(new FirmwareIntelHexEntry(0x04, 0x0000, new byte[2] { (byte)(u32_upperAddressPointer >> 8), (byte)u32_upperAddressPointer }));
+                    u16_upperAddressPointer = (UInt16)(u32_counter >> 16);
+                    retVal.Add(new FirmwareIntelHexEntry(0x04, 0x0000, new byte[2] { (byte)(u16_upperAddressPointer >> 8), (byte)u16_upperAddressPointer }));
                 }
 
                 // Clamp our length to the data that remains
@@ -312,7 +312,7 @@ namespace Gartelix.Embedded
 
                 // Setup our line length
                 byte[] ba_tmp           = new byte[u8_lineLength];
-                u32_lowerAddressPointer = (UInt16)(u32_counter & 0x0000FFFF);
+                u16_lowerAddressPointer = (UInt16)(u32_counter & 0x0000FFFF);
                 u8_empty                = 0;
 
                 // Loop through to load our entries up 
@@ -334,12 +334,12 @@ namespace Gartelix.Embedded
                     // out. The reader then sees a gap, which it refills with 0xFF.
                     if (u8_empty != u8_lineLength)
                     {
-                       retVal.Add(new FirmwareIntelHexEntry(0x00, u32_lowerAddressPointer, ba_tmp));
+                       retVal.Add(new FirmwareIntelHexEntry(0x00, u16_lowerAddressPointer, ba_tmp));
                     }
                 }
                 else
                 {
-                    retVal.Add(new FirmwareIntelHexEntry(0x00, u32_lowerAddressPointer, ba_tmp));
+                    retVal.Add(new FirmwareIntelHexEntry(0x00, u16_lowerAddressPointer, ba_tmp));
                 }
                                 
             }   // while( u32_counter < this.lst_b_flashContents.Count )
@@ -477,7 +477,7 @@ namespace Gartelix.Embedded
                 u32_dataLength = ba_tmp[0];
 
                 // Get the offset address from our byte array
-                u32_address = (UInt32)(ba_tmp[1]);
+                u32_address = ba_tmp[1];
                 u32_address <<= 8;
                 u32_address += ba_tmp[2];
 
