@@ -111,16 +111,14 @@ namespace Gartelix.Embedded
         public static ushort IncrementalXModemCRC16Calculation(ushort u16_existingCRCValue, byte u8_byte)
         {   // Setup our loop counter
             int i_bc          = 0;
-            ushort u16_retVal = (ushort)u16_existingCRCValue;
+            ushort u16_retVal = u16_existingCRCValue;
 
             // XModem Protocol defines that we are only testing 8bits so we need to reprduce a U8 worth into u16
             // hmm shifting 8 because we are accumulating a U8 into a U16, redoing shifts since there is bleed through
             // so we take the input U8 and place it into an empty u16 ie xxxx_xxxx_0000_0000
-            ushort u16_ephermal = 0;
-            u16_ephermal |= u8_byte;
             // The byte is shifted into the high half and XORed in. For example, 0x31 turns a CRC
             // of 0 into 0x3100 before the eight shift steps.
-            u16_retVal = (ushort)(u16_retVal ^ (ushort)((ushort)u16_ephermal << (UtilityToolKits.defines.NUMBER_OF_BITS_IN_BYTE)));
+            u16_retVal = (ushort)(u16_retVal ^ (u8_byte << UtilityToolKits.defines.NUMBER_OF_BITS_IN_BYTE));
 
             for( i_bc = 0; i_bc < UtilityToolKits.defines.NUMBER_OF_BITS_IN_BYTE; i_bc++)
             {   // We are calculating a 16bit sum, we care about the lower 16bits
@@ -150,14 +148,14 @@ namespace Gartelix.Embedded
             byte[] retVal;
 
             // Size up our return value
-            if( lst_bits.Count % 8 != 0 )
+            if( lst_bits.Count % UtilityToolKits.defines.NUMBER_OF_BITS_IN_BYTE != 0 )
             {   // We extend to a full byte
                 // Nine bits need two bytes, with the remainder filled by zeros.
-                retVal = new byte[((lst_bits.Count / 8) + 1)];
+                retVal = new byte[((lst_bits.Count / UtilityToolKits.defines.NUMBER_OF_BITS_IN_BYTE) + 1)];
             }
             else
             {   // Just size it up
-                retVal = new byte[lst_bits.Count / 8];
+                retVal = new byte[lst_bits.Count / UtilityToolKits.defines.NUMBER_OF_BITS_IN_BYTE];
             }
 
             // Setup to process our bits
@@ -168,7 +166,7 @@ namespace Gartelix.Embedded
             }
             else
             {   // We start past the very last bit position
-                u8_start = 8;
+                u8_start = UtilityToolKits.defines.NUMBER_OF_BITS_IN_BYTE;
             }
 
             // Setup our loop counter
@@ -192,7 +190,7 @@ namespace Gartelix.Embedded
 
                     if (lst_bits[i] == true)
                     {
-                        retVal[u32_bc] = (byte)((byte)retVal[u32_bc] | ((byte)1 << u8_start));    // Hmm since we are a bit stream we need to shift appropriately byte b[] = 0xc0 << 2;
+                        retVal[u32_bc] = (byte)(retVal[u32_bc] | (1 << u8_start));    // Hmm since we are a bit stream we need to shift appropriately byte b[] = 0xc0 << 2;
                     }
                     u8_start++;
                 }
@@ -203,7 +201,7 @@ namespace Gartelix.Embedded
                     {
                         // Starting at 8 means the first decrement gives bit 7 without moving to
                         // the next byte.
-                        u8_start = 8;
+                        u8_start = UtilityToolKits.defines.NUMBER_OF_BITS_IN_BYTE;
                         u32_bc++;
                         retVal[u32_bc] = 0;
                     }
@@ -212,7 +210,7 @@ namespace Gartelix.Embedded
 
                     if (lst_bits[i] == true)
                     {
-                        retVal[u32_bc] = (byte)((byte)retVal[u32_bc] | ((byte)1 << u8_start));    // Hmm since we are a bit stream we need to shift appropriately byte b[] = 0xc0 << 2;
+                        retVal[u32_bc] = (byte)(retVal[u32_bc] | (1 << u8_start));    // Hmm since we are a bit stream we need to shift appropriately byte b[] = 0xc0 << 2;
                     }
                 }
             }
@@ -240,7 +238,7 @@ namespace Gartelix.Embedded
                     // Refresh
                     while( u8_starter < UtilityToolKits.defines.NUMBER_OF_BITS_IN_BYTE )
                     {
-                        if ((byte)(b_tmp & (byte)((byte)1 << u8_starter)) == (byte)((byte)1 << u8_starter))
+                        if ((b_tmp & (1 << u8_starter)) == (1 << u8_starter))
                         {
                             retVal.Add(true);
                         }
@@ -257,14 +255,14 @@ namespace Gartelix.Embedded
             {   // MSB eval 7-0
                 foreach (byte b_tmp in ba_data)
                 {   // Setup our value
-                    u8_starter = (UtilityToolKits.defines.NUMBER_OF_BITS_IN_BYTE);
+                    u8_starter = UtilityToolKits.defines.NUMBER_OF_BITS_IN_BYTE;
 
                     // Refresh
                     do
                     {
                         u8_starter--;
 
-                        if ((byte)(b_tmp & (byte)((byte)1 << u8_starter)) == (byte)((byte)1 << u8_starter))
+                        if ((b_tmp & (1 << u8_starter)) == (1 << u8_starter))
                         {
                             retVal.Add(true);
                         }
