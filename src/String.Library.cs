@@ -22,29 +22,29 @@ namespace Gartelix {
         /// not a count; start 2 and length 5 read bytes 2 to 4.
         /// </summary>
         public static string BytesToString(byte[] ba_byteList, int s32_start = 0, int s32_length = Int32.MaxValue) {
-            StringBuilder str_return = new StringBuilder();
+            StringBuilder sb_return = new StringBuilder();
             for (int index = s32_start; index < ba_byteList.Length && index < s32_length; index++) {
                 if (ba_byteList[index] >= 0x20 && ba_byteList[index] <= 0x7E) {
-                    str_return.Append(Convert.ToChar(ba_byteList[index]));
+                    sb_return.Append(Convert.ToChar(ba_byteList[index]));
                 } else {
                     switch (ba_byteList[index]) {
                         case 0x0A:
                         // Both LF and CR become CR, so a CR LF pair yields two CRs; other control
                         // and high bytes show as '*'.
                         case 0x0D:
-                            str_return.Append('\r');
+                            sb_return.Append('\r');
                             break;
                         default:
-                            str_return.Append('*');
+                            sb_return.Append('*');
                             break;
                     }
                 }
             }
-            return (str_return.ToString());
+            return (sb_return.ToString());
         }
 
         public static string[] BreakStringsAt(string str_source, string str_toBreakOn, Boolean flg_removeEmptyStrings) {
-            StringBuilder str_buffer = new StringBuilder();
+            StringBuilder sb_buffer = new StringBuilder();
             List<string> strings = new List<string>();
             if (str_toBreakOn == null) {
                 return null;
@@ -54,10 +54,10 @@ namespace Gartelix {
             // separator appended; "a;;b" on ";" gives "a;" and "b;".
             string[] str_tokens = str_source.Split(new string[] { str_toBreakOn },  StringSplitOptions.RemoveEmptyEntries);
             foreach (string str_buf in str_tokens) {
-                str_buffer.Append(str_buf);
-                str_buffer.Append(str_toBreakOn);
-                strings.Add(str_buffer.ToString());
-                str_buffer.Remove(0, str_buffer.Length);
+                sb_buffer.Append(str_buf);
+                sb_buffer.Append(str_toBreakOn);
+                strings.Add(sb_buffer.ToString());
+                sb_buffer.Remove(0, sb_buffer.Length);
             }
 
             return strings.ToArray();
@@ -214,8 +214,8 @@ namespace Gartelix {
             return true;
         }
 
-        public static string ByteArrayToHex(byte[] ba_buffer, int u32_start, int u32_stop) {
-            return ByteArrayToHex(ba_buffer, (uint)u32_start, (uint)u32_stop);
+        public static string ByteArrayToHex(byte[] ba_buffer, int s32_start, int s32_stop) {
+            return ByteArrayToHex(ba_buffer, (uint)s32_start, (uint)s32_stop);
         }
 
         public static string ByteArrayToHex(byte[] ba_buffer, UInt32 u32_start, UInt32 u32_stop) {
@@ -337,18 +337,18 @@ namespace Gartelix {
 
         public static List<byte> StringToNumberList(string str_toConvert, byte u8_base) {
             byte u8_returnData = 0;
-            String str_toReturn = str_toConvert.Replace(" ", "");
+            String str_digits = str_toConvert.Replace(" ", "");
             // Capacity uses the length before spaces were removed.
             List<byte> list = new List<byte>(str_toConvert.Length);
 
-            for (int index = 0; index < str_toReturn.Length; index++) {
+            for (int index = 0; index < str_digits.Length; index++) {
                 switch (u8_base) {
                     case 10:
                         // Digits pair into nibbles even in base 10, so "12" gives 0x12, not 12.
-                        u8_returnData |= CharToDec(str_toReturn[index]);
+                        u8_returnData |= CharToDec(str_digits[index]);
                         break;
                     case 16:
-                        u8_returnData |= CharToHex(str_toReturn[index]);
+                        u8_returnData |= CharToHex(str_digits[index]);
                         break;
                     default:
                         throw new Exception("Unknown Base Type [" + u8_base + "]");
