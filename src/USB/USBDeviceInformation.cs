@@ -69,11 +69,6 @@ namespace Gartelix.USB
 
             foreach (var device in collection)
             {
-                // This list is built and then never read, so it has no effect on the result.
-                var props = new List<string>();
-                foreach (PropertyData prop in device.Properties)
-                    props.Add(string.Format("Name : {0}  , Value : {1} , Type : {2} ", prop.Name, prop.Value, prop.Type));
-
                 // The casts assume each property holds a string; a null DeviceID makes the
                 // USBDeviceInfo constructor throw.
                 devices.Add(new USBDeviceInfo(
@@ -102,10 +97,6 @@ namespace Gartelix.USB
 
             foreach (var device in collection)
             {
-                var props = new List<string>();
-                foreach (PropertyData prop in device.Properties)
-                    props.Add(string.Format("Name : {0}  , Value : {1} , Type : {2} ", prop.Name, prop.Value, prop.Type));
-
                 devices.Add(new USBDeviceInfo(
                 (string)device.GetPropertyValue("DeviceID"),
                 (string)device.GetPropertyValue("Description"),

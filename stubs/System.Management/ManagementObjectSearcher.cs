@@ -108,8 +108,5 @@ namespace System.Management
 
         public string Name { get; }
         public object Value { get; }
-        public CimType Type { get { return CimType.String; } }
     }
-
-    internal enum CimType { String = 8 }
 }
