@@ -292,8 +292,7 @@ namespace Gartelix.Embedded
         {
             try
             {
-                bool state = this.Open(port_Serial.PortName, port_Serial.BaudRate);
-                return state;
+                return this.Open(port_Serial.PortName, port_Serial.BaudRate);
             }
             catch (Exception ex)
             {
@@ -522,7 +521,7 @@ namespace Gartelix.Embedded
         }
         #endregion
 
-        #region TImer Event Handler
+        #region Timer Event Handler
 
         void timer_idleTimer_Tick(object sender, EventArgs e)
         {
@@ -542,7 +541,6 @@ namespace Gartelix.Embedded
             {
 
                 string 		type = view.GetRowCellDisplayText(e.RowHandle, view.Columns["Type"]);
-                object 		valid = view.GetRowCellValue(e.RowHandle, view.Columns["Valid"]);
                 bool 		valid_bool = (bool)view.GetRowCellValue(e.RowHandle, view.Columns["Valid"]);
 
                 // Valid Rx Packet

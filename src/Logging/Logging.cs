@@ -51,8 +51,7 @@ namespace Gartelix.Logging
 
             if (rtb_log != null)
             {
-                // ClearText is not a RichTextBox member, so it must come from an extension method
-                // defined elsewhere in this program.
+                // ClearText comes from RichTextBoxExtensions.
                 rtb_log.ClearText();
             }
 

@@ -97,8 +97,8 @@ namespace Gartelix.Storage
         private bool SaveConfig(string filename)
         {
             string[] str_sourceConfig;
-            List<string> str_finalConfig = new List<string>();
-            List<string> str_inNeed = new List<string>();
+            List<string> lst_finalConfig = new List<string>();
+            List<string> lst_inNeed = new List<string>();
 
             if (File.Exists(filename))
             {
@@ -111,7 +111,7 @@ namespace Gartelix.Storage
                 str_sourceConfig[0] = "// File created on [" + DateTime.Now.ToString("HHmmss:ddMMyy") + "]" + Environment.NewLine  + "// Version 1.0";
             }
 
-            str_inNeed.AddRange(dict_str_config.Keys);
+            lst_inNeed.AddRange(dict_str_config.Keys);
 
             for (int count = 0; count < str_sourceConfig.Length; count++)
             {
@@ -119,9 +119,9 @@ namespace Gartelix.Storage
                 // disabled even if the key is added again.
                 if (str_sourceConfig[count].Contains(@"//"))
                 {
-                    str_finalConfig.Add(str_sourceConfig[count]);
+                    lst_finalConfig.Add(str_sourceConfig[count]);
                     // A key whose value holds "//" was saved as this line, so it is not appended again.
-                    str_inNeed.RemoveAll(key => str_sourceConfig[count] == key + "==" + dict_str_config[key]);
+                    lst_inNeed.RemoveAll(key => str_sourceConfig[count] == key + "==" + dict_str_config[key]);
                     continue;
                 }
 
@@ -139,22 +139,22 @@ namespace Gartelix.Storage
                 // A key that is on disk but not in memory is written as a comment, so it is gone
                 // after the next load.
                 if (!dict_str_config.ContainsKey(halves[0])) // User doesnt need it.. so comment/disable it
-                    str_finalConfig.Add(@"// - UNUSED-- //" + halves[0] + "==" + halves[1] + Environment.NewLine);
+                    lst_finalConfig.Add(@"// - UNUSED-- //" + halves[0] + "==" + halves[1] + Environment.NewLine);
                 else
                 {
-                    str_inNeed.Remove(halves[0]); // User needed, so add it to the updated list
-                    str_finalConfig.Add(halves[0] + "==" + dict_str_config[halves[0]] + Environment.NewLine);
+                    lst_inNeed.Remove(halves[0]); // User needed, so add it to the updated list
+                    lst_finalConfig.Add(halves[0] + "==" + dict_str_config[halves[0]] + Environment.NewLine);
                 }
             }
 
             // Keys that were never in the file are appended at the end, in dictionary order.
-            for (int count = 0; count < str_inNeed.Count; count++)
-                    str_finalConfig.Add(str_inNeed[count] + "==" + dict_str_config[str_inNeed[count]] + Environment.NewLine);
+            for (int count = 0; count < lst_inNeed.Count; count++)
+                    lst_finalConfig.Add(lst_inNeed[count] + "==" + dict_str_config[lst_inNeed[count]] + Environment.NewLine);
 
             // The whole file is replaced. Exceptions from either call reach the caller instead of
             // returning false.
             File.Delete(filename);
-            File.WriteAllLines(filename, str_finalConfig.ToArray());
+            File.WriteAllLines(filename, lst_finalConfig.ToArray());
 
             return true;
         }
