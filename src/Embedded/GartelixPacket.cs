@@ -360,7 +360,7 @@ namespace Gartelix.Embedded
             if (serial.Length == 0)
             {
                 // Any extra elements in stringList are ignored.
-                return new GartelixPacket(stringList[0], stringList[1], stringList[2], stringList[3], stringList[4]); ;
+                return new GartelixPacket(stringList[0], stringList[1], stringList[2], stringList[3], stringList[4]);
             }
             return new GartelixPacket(stringList[0], stringList[1], stringList[2], stringList[3], stringList[4], serial.ToString());
         }   // public static GartelixPacket Parse( string data )

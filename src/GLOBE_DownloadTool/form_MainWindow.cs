@@ -335,7 +335,7 @@ namespace GLOBE_DownloadTool
 			// Disposed however the method ends, an exception included.
 			using StreamReader sr_inputFile	= new StreamReader(filename);
 
-			Dictionary<string, string>	dict_help;
+			Dictionary<string, string>	dict_header;
 
 			// The list is cleared before validation, so a rejected file leaves it empty and
 			// sending is refused until a valid file is loaded.
@@ -364,9 +364,9 @@ namespace GLOBE_DownloadTool
 						return;
 					}
 
-					dict_help						= GartelixDML.Breakdown(str_line);
-					this.vst_firmwareFileDevice.Content	= dict_help["DEVICE"];
-					this.vst_firmwareFileVersion.Content = dict_help["FW"];
+					dict_header						= GartelixDML.Breakdown(str_line);
+					this.vst_firmwareFileDevice.Content	= dict_header["DEVICE"];
+					this.vst_firmwareFileVersion.Content = dict_header["FW"];
 					this.gc_firmwareControls.Text	= "Firmware Controls : " + filename;
 
 					flg_isFirstLine					= false;
@@ -561,8 +561,8 @@ namespace GLOBE_DownloadTool
 
 				//Figure out which line it failed on 
 
-				int i32_startIndex			= source.vp_packet.PAYLOAD.IndexOf("</>", 5) - 5;
-				string str_block			= source.vp_packet.PAYLOAD.Substring(5, i32_startIndex);
+				int i32_blockLength			= source.vp_packet.PAYLOAD.IndexOf("</>", 5) - 5;
+				string str_block			= source.vp_packet.PAYLOAD.Substring(5, i32_blockLength);
 
 				if(this.rtb_firmwareLog.InvokeRequired)
 				{
